@@ -170,9 +170,9 @@ public class EnemyHitFX : MonoBehaviour {
 
     public void ShowEnemyRenderer(bool on)
     {
-        // Quality above 0 uses renderer 0 and hides 1; missing or 0 uses renderer 1. The array
-        // needs at least two entries.
-        if (PlayerPrefs.GetInt("SavedQuality", -1) > 0)
+        // Quality above 0 (saved as level+1) uses renderer 0 and hides 1; missing or 0 uses
+        // renderer 1. The array needs at least two entries.
+        if (PreviewLabs.PlayerPrefs.GetInt("SavedQuality", 0) > 1)
         {
             EnemyRenderer[1].gameObject.SetActive(false);
             EnemyRenderer[1].enabled = false;

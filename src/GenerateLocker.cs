@@ -1,6 +1,5 @@
 using UnityEngine;
 using PreviewLabs;
-using MassPackCorridor;
 using PlayerPrefs = PreviewLabs.PlayerPrefs;
 
 public class GenerateLocker : MonoBehaviour 

@@ -1,5 +1,5 @@
 using UnityEngine;
-using MassPackCorridor;
+using static MassPackCorridor;
 
 public class GenerateStoreKitsPage : MonoBehaviour {
 
@@ -46,7 +46,7 @@ public class GenerateStoreKitsPage : MonoBehaviour {
                 Menus[i].localPosition = Vector3.forward * -0.5f + Vector3.up * -Distance * (i);
             }
 
-				StoreKitData storeKitData = Konfig.StoreKitData_[i];
+				Config.StoreKitData storeKitData = Konfig.StoreKitData_[i];
 				
             GameObject prefab = null;
 				// The prefab is chosen by how many elements the kit holds; other counts leave

@@ -22,7 +22,7 @@ public class Hud : MonoBehaviour
 
     public PlayerBeh Player; //Player require game start
 
-    public Button[] HUDButtons; //Buttons in game hud Buttonsglow
+    public MenuButton[] HUDButtons; //Buttons in game hud Buttonsglow
     public GameplayButton[] GPButtons; //Buttons in game hud Buttonsglow
     public GameplayButton LastGpButt;
 
@@ -969,7 +969,7 @@ public class Hud : MonoBehaviour
                     VoiceTimer = 0.5f;
                     InRooster = true;
                     MenuBeh.MenuMap.ChangeMapPos(2,false,false);
-                    Player.SFXManager.PlayClick();
+                    Player.SFXManager.PlayClick(0);
                     Player.SFXManager.PlayMenu(3);
                     MenuBeh.PlayerId = PlayerPrefs.GetInt("SelectedPlayer", 0);
                     IsInMainMenu = false;
@@ -985,7 +985,7 @@ public class Hud : MonoBehaviour
                 InMenu = true;
                 MenuBeh.OpenMenu(12);
                 MenuBeh.SetBg(true);
-                Player.SFXManager.PlayClick();
+                Player.SFXManager.PlayClick(0);
                 LightRandom.DisableLampEffect();
                 IsInMainMenu = false;
                 break;
@@ -999,7 +999,7 @@ public class Hud : MonoBehaviour
                 InMenu = true;
                 MenuBeh.OpenMenu(2);
                 MenuBeh.SetBg(true);
-                Player.SFXManager.PlayClick();
+                Player.SFXManager.PlayClick(0);
                 LightRandom.DisableLampEffect();
                 IsInMainMenu = false;
                 break;
@@ -1013,7 +1013,7 @@ public class Hud : MonoBehaviour
                 InMenu = true;
                 MenuBeh.OpenMenu(4);
                 MenuBeh.SetBg(true);
-                Player.SFXManager.PlayClick();
+                Player.SFXManager.PlayClick(0);
                 LightRandom.DisableLampEffect();
                 IsInMainMenu = false;
                 break;
@@ -1027,7 +1027,7 @@ public class Hud : MonoBehaviour
 
                 MenuBeh.OpenMenu(18);
                 MenuBeh.SetBg(true);
-                Player.SFXManager.PlayClick();
+                Player.SFXManager.PlayClick(0);
                 break;
             case "Perks":
                 if (InMenu)
@@ -1063,7 +1063,7 @@ public class Hud : MonoBehaviour
 
                 MenuBeh.SetBg(true);
                 MenuBeh.LastMenuId = -1;
-                Player.SFXManager.PlayClick();
+                Player.SFXManager.PlayClick(0);
                 LightRandom.DisableLampEffect();
                 PlayerPrefs.SetInt("NewArmorySesion", 0);
                 IsInMainMenu = false;
@@ -1088,7 +1088,7 @@ public class Hud : MonoBehaviour
                     Player.SFXManager.UpdateVolume();
                     Player.Music.UpdateVolume();
                 }
-                Player.SFXManager.PlayClick();
+                Player.SFXManager.PlayClick(0);
                 PlayerPrefs.Flush();
                 break;
             case "Return":
@@ -1102,7 +1102,7 @@ public class Hud : MonoBehaviour
                 PerksElements.SetActive(false);
                 ToolsElements.SetActive(false);
                 LeaderElements.SetActive(false);
-                Player.SFXManager.PlayClick();
+                Player.SFXManager.PlayClick(0);
                 break;
             case "ReturnCharactersRoom":
                 if (!InMenu)
@@ -1112,7 +1112,7 @@ public class Hud : MonoBehaviour
                 Player.ChangeCamPos(1);
                 CharactersRoomCtrl.Exit = true;
                 InRooster = false;
-                Player.SFXManager.PlayClick();
+                Player.SFXManager.PlayClick(0);
                 break;
             case "SelectGuy":
                 Player.ChangeCharacter(0);
@@ -1169,7 +1169,7 @@ public class Hud : MonoBehaviour
                     PauseGame();
                     MenuBeh.MenuMap.ChangeMapPos(4, false, true);
                     MenuBeh.OpenMenu(9);
-                    Player.SFXManager.PlayClick();
+                    Player.SFXManager.PlayClick(0);
                     MenuBeh.SetBg(true, true);
                     MenuBeh.MenuMap.UpdateRealtimeDesc(true);
                 }
@@ -2027,7 +2027,7 @@ public class Hud : MonoBehaviour
     private void GetCoins(GameObject coin)
     {
         Collectable colect = coin.GetComponent<Collectable>();
-        if (colect.CollectableType == Collectable.CollectTypes.Coin)
+        if (colect.CollectableType == Collectable.CollectTypes.CoinSmall)
         {
             Coins++;
         }

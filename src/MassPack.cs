@@ -1902,7 +1902,7 @@ public class MassPack : Singleton<MassPack>
 			EventMassPackShowInterstitialAdSuccess(mopubInterstitialAd.id_);
 		}
 		mopubInterstitialAd.state_ = MopubInterstitialAdState.LOADING;
-		MoPubBinding.requestInterstitialAd(mopubInterstitialAd.platformId_);
+		MoPubBinding.requestInterstitialAd(mopubInterstitialAd.platformId_, string.Empty);
 		ResetMopubInterstitialAdLastShowTime();
 	}
 
@@ -2013,7 +2013,7 @@ public class MassPack : Singleton<MassPack>
 				case MopubInterstitialAdState.NOT_LOADED:
 				case MopubInterstitialAdState.SHOWING:
 					MopubInterstitialAds_[i].state_ = MopubInterstitialAdState.LOADING;
-					MoPubBinding.requestInterstitialAd(MopubInterstitialAds_[i].platformId_);
+					MoPubBinding.requestInterstitialAd(MopubInterstitialAds_[i].platformId_, string.Empty);
 				break;
 			}
 		}
@@ -2039,7 +2039,7 @@ public class MassPack : Singleton<MassPack>
 			case MopubInterstitialAdState.SHOWING:
 				mopubInterstitialAd.state_ = MopubInterstitialAdState.LOADING;
 				EventMassPackShowInterstitialAdError(_id, 20);
-				MoPubBinding.requestInterstitialAd(mopubInterstitialAd.platformId_);
+				MoPubBinding.requestInterstitialAd(mopubInterstitialAd.platformId_, string.Empty);
 				break;
 			case MopubInterstitialAdState.LOADING:
 				EventMassPackShowInterstitialAdError(_id, 30);

@@ -695,13 +695,12 @@ public class Menu : MonoBehaviour
                     Animating = true;
                     SetBg(false);
                     break;
-                // Saving 1 means standard swipes, matching Start. The label here shows the other
-                // mode's name, the reverse of what Start writes.
+                // Saving 1 means standard swipes, matching Start.
                 case "SettingsControlsStand":
                     PreviewLabs.PlayerPrefs.SetInt("InverseControls", 1);
                     PreviewLabs.PlayerPrefs.Flush();
                     SpecialRenderers[0].sprite = SpecialSprites[0];
-                    SpecialText[0].text = "Inversed";
+                    SpecialText[0].text = "Standard";
                     HUD.InvertSwipes = false;
                     Settings.UpdateSettings();
                     break;
@@ -709,7 +708,7 @@ public class Menu : MonoBehaviour
                     PreviewLabs.PlayerPrefs.SetInt("InverseControls", 0);
                     PreviewLabs.PlayerPrefs.Flush();
                     SpecialRenderers[0].sprite = SpecialSprites[1];
-                    SpecialText[0].text = "Standard";
+                    SpecialText[0].text = "Inversed";
                     HUD.InvertSwipes = true;
                     Settings.UpdateSettings();
                     break;
@@ -1078,7 +1077,7 @@ public class Menu : MonoBehaviour
                         else if (LastMenuId == 1)
                         {
                             Animating = true;
-                            Vector3 perkMapSavePos = MenuMap.transform.localPosition;
+                            perkMapSavePos = MenuMap.transform.localPosition;
                             MenuMap.transform.parent = HUD.HUDCamera.transform;
                             MenuMap.transform.localPosition = perkMapSavePos;
                             SetBg(false, true);
@@ -3094,9 +3093,9 @@ public class Menu : MonoBehaviour
                     gameObject.SetActive(false);
                     HUD.HUDCamera.enabled = true;
                     ScreenFx.SetActive(!HUD.HUDCamera.enabled);
-                    Vector3 mapSave = MenuMap.transform.localPosition;
+                    Vector3 mapSavePos = MenuMap.transform.localPosition;
                     MenuMap.transform.parent = HUD.HUDCamera.transform;
-                    MenuMap.transform.localPosition = mapSave;
+                    MenuMap.transform.localPosition = mapSavePos;
                     MenuMap.ChangeMapPos(2, true, true);
                 }
                 else

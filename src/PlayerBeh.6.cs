@@ -1,9 +1,6 @@
 using UnityEngine;
 using PreviewLabs;
 using UnityEngine.UI;
-using Holoville.HOTween;
-using Holoville.HOTween.Plugins;
-using Crystal;
 using PlayerPrefs = PreviewLabs.PlayerPrefs;
 
 public partial class PlayerBeh : MonoBehaviour
@@ -12,13 +9,13 @@ public partial class PlayerBeh : MonoBehaviour
     private void OnTriggerEnter(Collider other)
     {
         // Triggers are ignored once caught, when a pursuer has fully closed in (persuitClose of 1
-        // or more), or outside play. Only the Run status reacts to anything below.
+        // or more), or outside play. Only the Standard status reacts to anything below.
         if (Catched || persuitClose >= 1f || !Playing)
             return;
 
         switch (PlayerStatus)
         {
-            case Status.Run:
+            case Status.Standard:
                 var heroname = HUD.MenuBeh.MenuMap.Story.Story1.HeroNames[SelPlayer];
                 
                 switch (other.gameObject.tag)
@@ -281,7 +278,7 @@ public partial class PlayerBeh : MonoBehaviour
                         // Ensures the next turn comes 10 to 19 segments after the boss area,
                         // because the int Random.Range excludes 20.
                         Level.NextIsTurnIn = UnityEngine.Random.Range(10, 20);
-                        if (other.transform.parent.gameObject.GetComponent<DoorsLocationBeh>().SpawnBosType == DoorsLocationBeh.BossType.boss)
+                        if (other.transform.parent.gameObject.GetComponent<DoorsLocationBeh>().SpawnBosType == DoorsLocationBeh.BossType.LunchLady)
                         {
                             BossBeh.SpawnBoss();
                         }
@@ -336,20 +333,9 @@ public partial class PlayerBeh : MonoBehaviour
                         return;
                 }
 
-            case Status.HitByBoulder:
-                return;
-
-            case Status.SwingHarmless:
-                return;
-
             case Status.KillByTurning:
                 return;
 
-            case Status.Handsup:
-                return;
-
-            case Status.Punished:
-                return;
             default:
                 return;
         }

@@ -116,10 +116,10 @@ public partial class PlayerBeh : MonoBehaviour
     /// </summary>
     public void ShowTutorial(int id)
     {
-        // Skipped while either panel is visible, when caught, when status is not Normal, when the
+        // Skipped while either panel is visible, when caught, when status is not Standard, when the
         // chaser is close, or when not playing. This means a prompt never stacks on another or
         // interrupts a failure.
-        if((HUD.Tutorials[0].activeInHierarchy == true) || (HUD.Tutorials[1].activeInHierarchy == true) || Catched || ((PlayerStatus != Statuses.Normal) || (persuitClose >= 1.0f) || (Playing == false))) {
+        if((HUD.Tutorials[0].activeInHierarchy == true) || (HUD.Tutorials[1].activeInHierarchy == true) || Catched || ((PlayerStatus != Status.Standard) || (persuitClose >= 1.0f) || (Playing == false))) {
             return;
         }
         if(id != 0) {
@@ -673,7 +673,7 @@ public partial class PlayerBeh : MonoBehaviour
         if(SeccoundChance) {
             return;
         }
-        if(BossBeh.Boss == null) {
+        if(!BossBeh.Boss) {
             if(BossTurnCooldown > 0.0f) {
                 BossTurnCooldown = BossTurnCooldown - Time.deltaTime;
             }
@@ -707,7 +707,7 @@ public partial class PlayerBeh : MonoBehaviour
     /// </summary>
     public bool SoonWillBeBoss(int dist = 7)
     {
-        if(BossBeh.Boss != null || BossBeh.BaseballTeam != null) {
+        if(BossBeh.Boss || BossBeh.BaseballTeam) {
             return false;
         }
         return ((RunnedDistance - TutorialRunnedDistanceOffset) + dist) >= (Konfig.BossDistanceNeed + (Konfig.BossDistanceNeedEverySpawn * BossBeh.BossID));
@@ -719,7 +719,7 @@ public partial class PlayerBeh : MonoBehaviour
     /// </summary>
     public void CheckIfDistanceEventsComplited()
     {
-        if(BossBeh.Boss != null) {
+        if(BossBeh.Boss) {
             return;
         }
         BossTurnCooldown = 0.0f;

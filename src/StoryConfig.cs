@@ -2902,14 +2902,12 @@ public class StoryConfig : MonoBehaviour
 		SaveTotalData[38] = PlayerPrefs.GetInt(GameSave + heroName + "_KillSimultaneouslyTotal2",0);
 		SaveTotalData[39] = PlayerPrefs.GetInt(GameSave + heroName + "_KillSimultaneouslyTotal3",0);
 		
-		// These keys append the hero index and then the gun digit, so "_HeadsGunInTotal" + "1" +
-		// "0" reads key "...10".
-		SaveTotalData[40] = PlayerPrefs.GetInt(GameSave + heroName + "_HeadsGunInTotal" + Player.SelPlayer.ToString() + "0",0);
-		SaveTotalData[41] = PlayerPrefs.GetInt(GameSave + heroName + "_HeadsGunInTotal" + Player.SelPlayer.ToString() + "1",0);
-		SaveTotalData[42] = PlayerPrefs.GetInt(GameSave + heroName + "_HeadsGunInTotal" + Player.SelPlayer.ToString() + "2",0);
-		SaveTotalData[43] = PlayerPrefs.GetInt(GameSave + heroName + "_HeadsGunInTotal" + Player.SelPlayer.ToString() + "3",0);
-		SaveTotalData[44] = PlayerPrefs.GetInt(GameSave + heroName + "_HeadsGunInTotal" + Player.SelPlayer.ToString() + "4",0);
-		SaveTotalData[45] = PlayerPrefs.GetInt(GameSave + heroName + "_HeadsGunInTotal" + Player.SelPlayer.ToString() + "5",0);
+		SaveTotalData[40] = PlayerPrefs.GetInt(GameSave + heroName + "_HeadsGunInTotal" + "0",0);
+		SaveTotalData[41] = PlayerPrefs.GetInt(GameSave + heroName + "_HeadsGunInTotal" + "1",0);
+		SaveTotalData[42] = PlayerPrefs.GetInt(GameSave + heroName + "_HeadsGunInTotal" + "2",0);
+		SaveTotalData[43] = PlayerPrefs.GetInt(GameSave + heroName + "_HeadsGunInTotal" + "3",0);
+		SaveTotalData[44] = PlayerPrefs.GetInt(GameSave + heroName + "_HeadsGunInTotal" + "4",0);
+		SaveTotalData[45] = PlayerPrefs.GetInt(GameSave + heroName + "_HeadsGunInTotal" + "5",0);
 
 		SaveTotalData[46] = PlayerPrefs.GetInt(GameSave + heroName + "_GunkillInTotal",0);
 
@@ -2987,12 +2985,12 @@ public class StoryConfig : MonoBehaviour
 		PlayerPrefs.SetInt(GameSave + heroName + "_KillSimultaneouslyTotal2",SaveTotalData[38]);
 		PlayerPrefs.SetInt(GameSave + heroName + "_KillSimultaneouslyTotal3",SaveTotalData[39]);
 		
-		PlayerPrefs.SetInt(GameSave + heroName + "_HeadsGunInTotal" + Player.SelPlayer.ToString() + "0",SaveTotalData[40]);
-		PlayerPrefs.SetInt(GameSave + heroName + "_HeadsGunInTotal" + Player.SelPlayer.ToString() + "1",SaveTotalData[41]);
-		PlayerPrefs.SetInt(GameSave + heroName + "_HeadsGunInTotal" + Player.SelPlayer.ToString() + "2",SaveTotalData[42]);
-		PlayerPrefs.SetInt(GameSave + heroName + "_HeadsGunInTotal" + Player.SelPlayer.ToString() + "3",SaveTotalData[43]);
-		PlayerPrefs.SetInt(GameSave + heroName + "_HeadsGunInTotal" + Player.SelPlayer.ToString() + "4",SaveTotalData[44]);
-		PlayerPrefs.SetInt(GameSave + heroName + "_HeadsGunInTotal" + Player.SelPlayer.ToString() + "5",SaveTotalData[45]); 
+		PlayerPrefs.SetInt(GameSave + heroName + "_HeadsGunInTotal" + "0",SaveTotalData[40]);
+		PlayerPrefs.SetInt(GameSave + heroName + "_HeadsGunInTotal" + "1",SaveTotalData[41]);
+		PlayerPrefs.SetInt(GameSave + heroName + "_HeadsGunInTotal" + "2",SaveTotalData[42]);
+		PlayerPrefs.SetInt(GameSave + heroName + "_HeadsGunInTotal" + "3",SaveTotalData[43]);
+		PlayerPrefs.SetInt(GameSave + heroName + "_HeadsGunInTotal" + "4",SaveTotalData[44]);
+		PlayerPrefs.SetInt(GameSave + heroName + "_HeadsGunInTotal" + "5",SaveTotalData[45]); 
 		
 		PlayerPrefs.SetInt(GameSave + heroName + "_GunkillInTotal",SaveTotalData[46]);
 

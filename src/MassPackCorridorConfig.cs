@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Values are serialized into the asset, so renaming a field loses its stored value.
 /// </summary>
-public class ElraLixCorridorConfig : ScriptableObject
+public class MassPackCorridorConfig : ScriptableObject
 {
 	public string serverUrl_;
 	public string serverLoginUrl_;

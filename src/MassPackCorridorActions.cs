@@ -5,7 +5,7 @@ using UnityEngine;
 /// for null because invoking an event with no subscribers throws. Handlers run synchronously in
 /// subscription order, and one that throws stops the ones after it.
 /// </summary>
-public class ElraLixCorridorActions
+public class MassPackCorridorActions
 {
 	//Menu events
 	public static event System.Action<bool> startSummaryMenu_;
@@ -154,42 +154,42 @@ public class ElraLixCorridorActions
 	}
 
 	//facebook events
-	public static event System.Action eventsElraLixFacebookLoginSuccess_;
-	public static void EventElraLixFacebookLoginSuccess()
+	public static event System.Action eventsMassPackFacebookLoginSuccess_;
+	public static void EventMassPackFacebookLoginSuccess()
 	{
-		if (eventsElraLixFacebookLoginSuccess_ != null)
-			eventsElraLixFacebookLoginSuccess_();
+		if (eventsMassPackFacebookLoginSuccess_ != null)
+			eventsMassPackFacebookLoginSuccess_();
 	}
 
-	public static event System.Action<int> eventsElraLixFacebookLoginError_;
-	public static void EventElraLixFacebookLoginError(int _errorCode)
+	public static event System.Action<int> eventsMassPackFacebookLoginError_;
+	public static void EventMassPackFacebookLoginError(int _errorCode)
 	{
-		if (eventsElraLixFacebookLoginError_ != null)
-			eventsElraLixFacebookLoginError_(_errorCode);
+		if (eventsMassPackFacebookLoginError_ != null)
+			eventsMassPackFacebookLoginError_(_errorCode);
 	}
 
-	public static event System.Action eventsElraLixFacebookLogoutSuccess_;
-	public static void EventElraLixFacebookLogoutSuccess()
+	public static event System.Action eventsMassPackFacebookLogoutSuccess_;
+	public static void EventMassPackFacebookLogoutSuccess()
 	{
-		if (eventsElraLixFacebookLogoutSuccess_ != null)
-			eventsElraLixFacebookLogoutSuccess_();
+		if (eventsMassPackFacebookLogoutSuccess_ != null)
+			eventsMassPackFacebookLogoutSuccess_();
 	}
 
 	/// <summary>
 	/// Every subscriber receives the same Texture instance.
 	/// </summary>
-	public static event System.Action<string, Texture> eventsElraLixFacebookGetProfilePhotoSuccess_;
-	public static void EventElraLixFacebookGetProfilePhotoSuccess(string _id, Texture _photo)
+	public static event System.Action<string, Texture> eventsMassPackFacebookGetProfilePhotoSuccess_;
+	public static void EventMassPackFacebookGetProfilePhotoSuccess(string _id, Texture _photo)
 	{
-		if (eventsElraLixFacebookGetProfilePhotoSuccess_ != null)
-			eventsElraLixFacebookGetProfilePhotoSuccess_(_id, _photo);
+		if (eventsMassPackFacebookGetProfilePhotoSuccess_ != null)
+			eventsMassPackFacebookGetProfilePhotoSuccess_(_id, _photo);
 	}
 
-	public static event System.Action<string, int> eventsElraLixFacebookGetProfilePhotoError_;
-	public static void EventElraLixFacebookGetProfilePhotoError(string _id, int _errorCode)
+	public static event System.Action<string, int> eventsMassPackFacebookGetProfilePhotoError_;
+	public static void EventMassPackFacebookGetProfilePhotoError(string _id, int _errorCode)
 	{
-		if (eventsElraLixFacebookGetProfilePhotoError_ != null)
-			eventsElraLixFacebookGetProfilePhotoError_(_id, _errorCode);
+		if (eventsMassPackFacebookGetProfilePhotoError_ != null)
+			eventsMassPackFacebookGetProfilePhotoError_(_id, _errorCode);
 	}
 
 	public static event System.Action eventsShowSummaryFinishShow_;

@@ -1,0 +1,30 @@
+using UnityEngine;
+
+/// <summary>
+/// Sits on a hero model: the attachment points the player rig re-parents to it, and the hero's
+/// voice lines.
+/// </summary>
+public class AnimationEvents : MonoBehaviour {
+	public PlayerBeh player;
+	public fxmanager FX;
+	public Animator HeroAnimator;
+
+	public Transform BlobOrient;
+	public Transform CamOrient;
+	public Transform GunPivot;
+	public Transform LightPivot;
+
+	public HeroSounds Sounds;
+
+	[System.Serializable]
+	public class HeroSounds {
+		public AudioClip[] Start;
+		public AudioClip[] Collect;
+		public AudioClip[] Effort;
+		public AudioClip[] Shooting;
+		public AudioClip[] SmgLongShooting;
+		public AudioClip[] Kill;
+		public AudioClip[] Die;
+		public AudioClip[] DieInTurn;
+	}
+}

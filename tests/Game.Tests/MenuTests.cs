@@ -1,0 +1,242 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+using PP = PreviewLabs.PlayerPrefs;
+
+public class MenuTests
+{
+	static readonly int[] Popups = { 11, 14, 15, 16, 19, 20, 22 };
+
+	readonly Dictionary<Type, Component> scene = new Dictionary<Type, Component>();
+	readonly string saves = Path.Combine(Path.GetTempPath(), "menu-tests-" + Guid.NewGuid());
+	readonly Hud hud;
+	readonly Menu menu;
+
+	// The runner scene as far as the menu reaches: each scene object once, its public fields filled
+	// with blank objects (inactive, so only the menu and its screens run), and 24 screens under the
+	// menu, each with its AnimateMenu.
+	public MenuTests()
+	{
+		Driver.Reset();
+		Directory.CreateDirectory(saves);
+		Application.persistentDataPath = saves;
+		hud = Get<Hud>();
+		menu = hud.MenuBeh;
+		menu.gameObject.AddComponent<Camera>();
+		hud.Menu = menu.gameObject;
+		hud.IgnoreInputAtStart = false;
+		menu.Player = hud.Player;
+		menu.Player.PlayerLight.gameObject.AddComponent<Light>();
+		foreach (Pagination p in menu.Paginations)
+			foreach (SpriteRenderer page in p.Pages)
+				page.gameObject.AddComponent<BoxCollider>();
+		foreach (FieldInfo f in typeof(TextConfig).GetFields())
+			if (f.FieldType == typeof(TextConfig.Language[]))
+				foreach (TextConfig.Language l in (TextConfig.Language[])f.GetValue(menu.LocText))
+					l.Texts = Enumerable.Repeat("", 200).ToArray();
+		StoryConfig story = menu.MenuMap.Story;
+		story.Story1.HeroNames = new[] { "Logan", "Megan", "Sgt" };
+		StoryConfig.Step[] steps = new StoryConfig.Step[3];
+		for (int i = 0; i < steps.Length; i++)
+			steps[i] = new StoryConfig.Step { Misje = new[] { Fill(new StoryConfig.Misja(), 1), Fill(new StoryConfig.Misja(), 1), Fill(new StoryConfig.Misja(), 1) } };
+		story.Story1.Klasy = new[] { new StoryConfig.Klasa { Steps = steps } };
+		for (int i = 0; i < menu.Screens.Length; i++)
+		{
+			GameObject screen = new GameObject("Screen" + i);
+			screen.transform.parent = menu.transform;
+			screen.SetActive(false);
+			AnimateMenu anim = screen.AddComponent<AnimateMenu>();
+			anim.MenuBeh = menu;
+			anim.Popup = Array.IndexOf(Popups, i) >= 0;
+			menu.Screens[i] = screen;
+		}
+		menu.Screens[2].AddComponent<SettingsBeh>();
+		menu.Settings = menu.Screens[2].GetComponent<SettingsBeh>();
+		Fill(menu.Settings, 0);
+		// The runner scene starts with the menu active; its Start hides it.
+		menu.gameObject.SetActive(true);
+		Driver.Frame();
+	}
+
+	T Get<T>() where T : Component { return (T)Get(typeof(T)); }
+
+	Component Get(Type t)
+	{
+		Component c;
+		if (!scene.TryGetValue(t, out c))
+		{
+			GameObject go = new GameObject(t.Name);
+			go.SetActive(false);
+			scene[t] = c = go.AddComponent(t);
+			Fill(c, 0);
+		}
+		return c;
+	}
+
+	T Fill<T>(T o, int depth)
+	{
+		foreach (FieldInfo f in o.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+			if (f.GetValue(o) == null)
+				f.SetValue(o, Blank(f.FieldType, depth, false));
+		return o;
+	}
+
+	object Blank(Type t, int depth, bool element)
+	{
+		if (t == typeof(string)) return "";
+		if (t == typeof(GameObject)) return new GameObject("blank");
+		if (t == typeof(Transform)) return new GameObject("blank").transform;
+		if (typeof(MonoBehaviour).IsAssignableFrom(t) && !element) return Get(t);
+		if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract)
+		{
+			GameObject go = new GameObject(t.Name);
+			go.SetActive(false);
+			Component c = go.AddComponent(t);
+			if (c is MonoBehaviour) Fill(c, depth);
+			return c;
+		}
+		if (t.IsArray)
+		{
+			Type e = t.GetElementType();
+			Array a = Array.CreateInstance(e, depth == 0 ? 24 : depth < 3 ? 8 : 0);
+			for (int i = 0; i < a.Length; i++)
+			{
+				object v = Blank(e, depth + 1, true);
+				if (v != null) a.SetValue(v, i);
+			}
+			return a;
+		}
+		if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
+		if (t.IsClass && t.IsSerializable && depth < 5 && t.GetConstructor(Type.EmptyTypes) != null)
+		{
+			object x = Activator.CreateInstance(t);
+			Fill(x, depth + 1);
+			return x;
+		}
+		return null;
+	}
+
+	void CloseAnimation()
+	{
+		Assert.True(menu.Animating);
+		Assert.True(Driver.RunUntil(() => !menu.Animating, 60));
+	}
+
+	[Fact]
+	public void ToolsOpensSettingsAndCancelClosesInTwoPhases()
+	{
+		hud.ButtonFunction("Tools");
+		Assert.True(menu.gameObject.activeSelf);
+		Assert.True(menu.Screens[2].activeInHierarchy);
+		Assert.Equal(Menu.MenuState.Settings, menu.State);
+		Assert.True(hud.InMenu);
+
+		menu.RunFunction("SettingsCancel");
+		Driver.Frame();
+		// First phase: the screen animates out and input is blocked.
+		Assert.True(menu.Screens[2].activeInHierarchy);
+		menu.RunFunction("SettingsSave");
+		CloseAnimation();
+		Assert.False(menu.Screens[2].activeSelf);
+		Assert.False(menu.gameObject.activeSelf);
+		Assert.False(hud.InMenu);
+		Assert.Equal(1, menu.Player.NextCamPos);
+	}
+
+	[Fact]
+	public void RateUsPopupClosesThroughEndClosePopup()
+	{
+		menu.RunFunction("SummaryRateUs");
+		Assert.True(menu.Screens[19].activeInHierarchy);
+		Assert.Equal(1, PP.GetInt("RateUsAsked"));
+
+		menu.RunFunction("SummaryRateUsNo");
+		CloseAnimation();
+		Assert.False(menu.Screens[19].activeSelf);
+		Assert.False(menu.gameObject.activeSelf);
+		Assert.Equal(0, PP.GetInt("RateUsDone"));
+	}
+
+	[Fact]
+	public void SettingsAreSavedToTheSaveFile()
+	{
+		PP.SetInt("Sound", 0);
+		hud.ButtonFunction("Tools");
+		menu.RunFunction("MusicOff");
+		menu.RunFunction("SfxOn");
+		menu.RunFunction("Quality0");
+		menu.RunFunction("SettingsControlsInv");
+		Assert.True(menu.Settings.MusicSelected[2].activeSelf);
+		Assert.False(menu.Settings.MusicSelected[0].activeSelf);
+		Assert.True(hud.InvertSwipes);
+		Assert.Equal("Inversed", menu.SpecialText[0].text);
+		Assert.Equal(1f, menu.SFXManager.SFXVolume);
+		menu.RunFunction("SettingsSave");
+		CloseAnimation();
+
+		// Read back from the file: point the saves elsewhere and back again.
+		Application.persistentDataPath = saves + "-other";
+		PP.GetInt("Sound");
+		Application.persistentDataPath = saves;
+		Assert.Equal(0f, PP.GetFloat("Music", 1));
+		Assert.Equal(1f, PP.GetFloat("SFX", 0));
+		Assert.Equal(1, PP.GetInt("Sound", 0));
+		Assert.Equal(1, PP.GetInt("SavedQuality"));
+		Assert.Equal(0, PP.GetInt("InverseControls", 1));
+	}
+
+	[Fact]
+	public void HeroSelectOffersOnlyHeroesWhoCanPlay()
+	{
+		// Megan has done every step of her class.
+		PP.SetInt("Story1_Megan_step", 3);
+		TextConfig loc = menu.LocText;
+		loc.Hero[0].Texts[1] = "Megan";
+		loc.Hero[0].Texts[10] = "# finished the class";
+		loc.Hero[0].Texts[11] = "wait for the others";
+		CharactersRoom room = hud.CharactersRoomCtrl;
+		room.Heroes = new GameObject[3];
+		room.HeroNames = new TextMesh[3];
+		room.HeroNotInClass = new TextMesh[3];
+		for (int i = 0; i < 3; i++)
+		{
+			room.Heroes[i] = new GameObject("hero");
+			room.HeroNames[i] = new GameObject("name").AddComponent<TextMesh>();
+			room.HeroNotInClass[i] = new GameObject("not in class").AddComponent<TextMesh>();
+			room.HeroNotInClass[i].gameObject.SetActive(false);
+			GameObject label = new GameObject("label");
+			label.transform.parent = room.HeroNotInClass[i].transform;
+			label.AddComponent<TextMesh>();
+			GetText text = label.AddComponent<GetText>();
+			text.LocText = loc;
+			text.Type = TextConfig.LocTypes.Hero;
+			text.Id = 11;
+		}
+		CharacterSelect select = menu.CharacterSelectMenu;
+		select.MenuBeh = menu;
+		// The end of Hud.GenerateRoom: the room is made and hero select opens.
+		foreach (Transform h in menu.MenuMap.Heros)
+			h.gameObject.AddComponent<SpriteRenderer>();
+		menu.OpenMenu(1, true);
+		room.CheckIfHeroAvaiable();
+		room.ShowName(menu.PlayerId);
+		Assert.True(select.SelectButton.activeSelf);
+
+		menu.RunFunction("HeroPage2");
+		Assert.Equal(1, menu.PlayerId);
+		Assert.False(select.SelectButton.activeSelf);
+		Assert.Equal("Megan finished the class", room.HeroNotInClass[1].text);
+		Assert.Equal("wait for the others", room.HeroNotInClass[1].transform.GetChild(0).GetComponent<TextMesh>().text);
+
+		menu.RunFunction("HeroPage1");
+		Assert.True(select.SelectButton.activeSelf);
+		menu.RunFunction("HeroSelect");
+		CloseAnimation();
+		Assert.False(menu.Screens[1].activeSelf);
+		Assert.True(menu.Screens[10].activeSelf);
+	}
+}

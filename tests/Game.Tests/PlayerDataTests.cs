@@ -1,0 +1,222 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+using PP = PreviewLabs.PlayerPrefs;
+
+// Jobs 9 (second chance), 12 (perks), 13 (gun upgrade), 25 (Event1) and the tutorial's end, through
+// PlayerData as Menu, PlayerBeh, StoryConfig and Logo reach it.
+public class PlayerDataTests
+{
+	readonly Dictionary<Type, Component> scene = new Dictionary<Type, Component>();
+	readonly Menu menu;
+	readonly PlayerData data;
+	readonly Config konfig;
+
+	// The runner scene as far as these jobs reach: each scene object once, inactive, its public
+	// fields filled with blank objects; PlayerData active so its Awake and invokes run.
+	public PlayerDataTests()
+	{
+		Driver.Reset();
+		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "playerdata-" + Guid.NewGuid());
+		menu = Get<Menu>();
+		data = Get<PlayerData>();
+		konfig = Get<Config>();
+		konfig.Perks = new[] { Perk("PerkPrecision", 30), Perk("PerkMoreBullets", 50) };
+		menu.PerksStore.Perks = new GenerateStorePage.StoreObj[0];
+		data.Story.Story1 = new StoryConfig.Story { HeroNames = new[] { "Logan", "Megan", "Sgt" } };
+		data.Story.Story1.Klasy = new[] { new StoryConfig.Klasa { Steps = new StoryConfig.Step[0] } };
+		foreach (GameObject screen in menu.Screens)
+			screen.SetActive(false);
+		foreach (SpriteRenderer page in menu.Paginations[0].Pages)
+			page.gameObject.AddComponent<BoxCollider>();
+		data.gameObject.SetActive(true);
+	}
+
+	static Config.Perk Perk(string save, int price) { return new Config.Perk { Save = save, Price = price }; }
+
+	T Get<T>() where T : Component { return (T)Get(typeof(T)); }
+
+	Component Get(Type t)
+	{
+		Component c;
+		if (!scene.TryGetValue(t, out c))
+		{
+			GameObject go = new GameObject(t.Name);
+			go.SetActive(false);
+			scene[t] = c = go.AddComponent(t);
+			Fill(c, 0);
+		}
+		return c;
+	}
+
+	void Fill(object o, int depth)
+	{
+		foreach (FieldInfo f in o.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+			if (f.GetValue(o) == null)
+				f.SetValue(o, Blank(f.FieldType, depth));
+	}
+
+	object Blank(Type t, int depth)
+	{
+		if (t == typeof(string)) return "";
+		if (t == typeof(GameObject)) return new GameObject("blank");
+		if (t == typeof(Transform)) return new GameObject("blank").transform;
+		if (typeof(MonoBehaviour).IsAssignableFrom(t)) return Get(t);
+		if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract) return new GameObject(t.Name).AddComponent(t);
+		if (t.IsArray)
+		{
+			Type e = t.GetElementType();
+			Array a = Array.CreateInstance(e, e == typeof(string) ? 200 : depth < 2 ? 24 : 0);
+			for (int i = 0; i < a.Length; i++)
+			{
+				object v = Blank(e, depth + 1);
+				if (v != null) a.SetValue(v, i);
+			}
+			return a;
+		}
+		if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
+		if (t.IsClass && t.IsSerializable && depth < 2 && t.GetConstructor(Type.EmptyTypes) != null)
+		{
+			object x = Activator.CreateInstance(t);
+			Fill(x, depth + 1);
+			return x;
+		}
+		return null;
+	}
+
+	[Fact]
+	public void BuyPerkPaysItsPriceOrOpensNoCoins()
+	{
+		PP.SetInt("Coins", 40);
+		menu.RunFunction("BuyPerk1");
+		Assert.Equal(10, PP.GetInt("Coins", 0));
+		Assert.Equal(1, PP.GetInt("PerkPrecision", 0));
+		Assert.False(menu.Screens[11].activeSelf);
+
+		menu.RunFunction("BuyPerk1");
+		Assert.True(menu.Screens[11].activeSelf);
+		Assert.Equal(10, PP.GetInt("Coins", 0));
+		Assert.Equal(1, PP.GetInt("PerkPrecision", 0));
+	}
+
+	[Fact]
+	public void EquippedPerksUseOneOwnedOrArePaidAtRunStart()
+	{
+		PP.SetInt("Coins", 100);
+		PP.SetInt("PerkPrecision", 1);
+		menu.RunFunction("BuyPerkClass1");
+		menu.RunFunction("BuyPerkClass2");
+		Assert.Equal(50, data.PriceOfAllEquipedPerks());
+
+		// PlayerBeh.StartGame
+		data.ConsumePerks();
+		Assert.Equal(new[] { true, true }, menu.Player.ActivePerk);
+		Assert.Equal(0, PP.GetInt("PerkPrecision", 0));
+		Assert.Equal(50, PP.GetInt("Coins", 0));
+		Assert.Equal(80, data.PriceOfAllEquipedPerks());
+	}
+
+	[Fact]
+	public void EquipBeyondTheRationsLeftOpensNoCoinsAndUnequipToggles()
+	{
+		PP.SetInt("Coins", 60);
+		menu.RunFunction("BuyPerkClass1");
+		Assert.Equal(30, data.PriceOfAllEquipedPerks());
+		menu.RunFunction("BuyPerkClass2");
+		Assert.True(menu.Screens[11].activeSelf);
+		Assert.Equal(30, data.PriceOfAllEquipedPerks());
+
+		menu.RunFunction("BuyPerkClass1");
+		Assert.Equal(0, data.PriceOfAllEquipedPerks());
+	}
+
+	[Fact]
+	public void SecondChanceIsPaidByTierOrOpensNoCoins()
+	{
+		konfig.SecondChancePrices = new Vector3(10, 20, 40);
+		menu.Screens[0].SetActive(false);
+		Fill(menu.Screens[0].AddComponent<SecoundChanceMenu>(), 0);
+		menu.MenuMap.Desc2.gameObject.AddComponent<TextMesh>();
+		menu.Player.Persuits = new PlayerBeh.PersuitElement[0];
+		menu.SecChFillButt.Connected = new SecondChanceFillButton[0];
+		PP.SetInt("Coins", 25);
+		menu.RunFunction("SecoundChanceAnim");
+		Assert.Equal(15, PP.GetInt("Coins", 0));
+		Assert.Equal(1, PP.GetInt("SecondChanceCount", 0));
+
+		menu.RunFunction("SecoundChanceAnim");
+		Assert.True(menu.Screens[11].activeSelf);
+		Assert.Equal(15, PP.GetInt("Coins", 0));
+		Assert.Equal(1, PP.GetInt("SecondChanceCount", 0));
+	}
+
+	[Fact]
+	public void UpgradeGunPaysNextLevelPrice()
+	{
+		konfig.Guns = new[] { new Config.GunConf { Upgrade_Prices = new[] { 100, 200 }, Upgrade_Count = 2 } };
+		menu.GunsStore.Name.gameObject.AddComponent<MeshRenderer>();
+		menu.GunsStore.GunHolds = new Transform[1];
+		menu.GunsStore.GunAten = new bool[1];
+		menu.GunsStore.GunMats = new[] { new Material() };
+		PP.SetInt("Coins", 150);
+		menu.RunFunction("UpgradeGun");
+		Assert.Equal(50, PP.GetInt("Coins", 0));
+		Assert.Equal(1, PP.GetInt("GunLevel0", 0));
+
+		menu.RunFunction("UpgradeGun");
+		Assert.True(menu.Screens[11].activeSelf);
+		Assert.Equal(50, PP.GetInt("Coins", 0));
+		Assert.Equal(1, PP.GetInt("GunLevel0", 0));
+	}
+
+	[Fact]
+	public void Event1StartsWhenItsTimeComesAndEndsWithItsMission()
+	{
+		StoryConfig story = data.Story;
+		story.Events.Event1HourMin = story.Events.Event1HourMax = 3;
+		story.Events.MissionsEvent1 = new[] { new GameEventConfig.MisjaEvent1 { Kind = StoryConfig.MissionType.EventBandage } };
+		story.Events.Event1Parameters = new[] { 5, 8 };
+		long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+
+		menu.PlayerFinishedTutorial();
+		Assert.InRange(PP.GetInt("Event1NextTime", 0), now + 3 * 3600, now + 3 * 3600 + 5);
+		Driver.Run(2);
+		Assert.False(data.Event1Loaded);
+
+		PP.SetInt("Event1NextTime", (int)now - 1);
+		Assert.True(Driver.RunUntil(() => data.Event1Loaded, 60));
+		Assert.InRange(PP.GetInt("GameEvent1IsSick", -1), 0, 2);
+		Assert.InRange(PP.GetInt("GameEvent1Mission_bandages", -1), 0, 1);
+
+		// The hero room opening starts it and shows its popup.
+		menu.OpenMenu(1);
+		Assert.True(data.Event1);
+		Assert.True(menu.Screens[21].activeSelf);
+		Assert.Equal(1, PP.GetInt("GameEvent1", 0));
+
+		PP.SetInt("Event1__Bandages", story.Events.Event1SelectedParams()[PP.GetInt("GameEvent1Mission_bandages", 0)]);
+		Assert.True(story.CheckProgress());
+		Assert.False(data.Event1);
+		Assert.True(data.Event1Finished);
+		Assert.Equal(PP.GetInt("GameEvent1IsSick", -1), PP.GetInt("GameEvent1LastSick", -2));
+		Assert.True(PP.GetInt("Event1NextTime", 0) > now);
+	}
+
+	[Fact]
+	public void FinishedTutorialSkipsTheIntroMovieAtNextBoot()
+	{
+		data.FinishedTutorial();
+
+		GameObject boot = new GameObject("Logo");
+		boot.AddComponent<Camera>();
+		Logo logo = boot.AddComponent<Logo>();
+		logo.NextRun = new GameObject("NextRun");
+		logo.Progress = new GameObject("Progress");
+		logo.Failed = new GameObject("Failed");
+		Assert.True(Driver.RunUntil(() => Driver.ScenesAsked.Contains("preload"), 10));
+		Assert.Equal(1, PP.GetInt("IngoreMovie", -1));
+	}
+}

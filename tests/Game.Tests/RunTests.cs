@@ -1,0 +1,263 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// The run (JOBS.md #7-#10) on a runner scene made here: every public component, GameObject and
+// Transform field the scene would fill gets a plain object, shared by type so the pieces see each
+// other (Player.HUD.Player is the same PlayerBeh).
+public class RunTests
+{
+	readonly Dictionary<Type, Component> shared = new Dictionary<Type, Component>();
+	readonly GameObject root;
+	readonly PlayerBeh player;
+
+	public RunTests()
+	{
+		Driver.Reset();
+		Application.persistentDataPath = Directory.CreateTempSubdirectory("run").FullName;
+		root = new GameObject("runner");
+		root.SetActive(false);
+		player = Get<PlayerBeh>();
+		Config k = player.Konfig;
+		k.PlayerConfigs = Conf(2.8f, 3.2f);
+		k.PersuitConfigs = Conf(0.05f, 0.08f);
+		k.NearConfigs = Conf(0f, 0.3f);
+		k.CollectableConfig = new Config.CollectableConf[0];
+		k.Event1CollectableConfig = new Config.CollectableConf[0];
+		k.BossHp = 600;
+		EnemyManager mgr = player.EnemyMgr;
+		mgr.EnemyStartHP = 10;
+		mgr.GunHitAnims = mgr.GunDeathsAnims = mgr.DeathsAnims = mgr.DeathsTopAnims = new[] { "a" };
+		mgr.ObstacleHitAnims = mgr.TopObstacleHitAnims = mgr.KillByBoss = new[] { "a" };
+		mgr.normalObstacleDMG = new Vector2(4, 4);
+		mgr.AllEnemys = new EnemyHitFX[6];
+		for (int i = 0; i < 6; i++) mgr.AllEnemys[i] = Make<EnemyHitFX>("zombiee" + i);
+		player.Persuits = new PlayerBeh.PersuitElement[3];
+		player.enemies = new Animator[3];
+		for (int i = 0; i < 3; i++)
+		{
+			player.Persuits[i] = Fill(new PlayerBeh.PersuitElement(), 1);
+			player.Persuits[i].PersuitBeh.PersuitID = i;
+		}
+		GameObject boss = Make<EnemyHitFX>("boss").gameObject;
+		boss.GetComponent<EnemyHitFX>().Anims = boss.AddComponent<Animator>();
+		player.BossBeh.Bosses = new[] { boss };
+		player.BossBeh.gameObject.AddComponent<BoxCollider>();
+		player.HUD.MenuBeh.Screens = new GameObject[24];
+		for (int i = 0; i < 24; i++) player.HUD.MenuBeh.Screens[i] = Child("screen" + i);
+		root.SetActive(true);
+	}
+
+	static Config.PersuitConf[] Conf(float from, float to)
+	{
+		return new[] { new Config.PersuitConf { Speed = from, Length = 0, Done = true }, new Config.PersuitConf { Speed = to, Length = 500 } };
+	}
+
+	GameObject Child(string name)
+	{
+		GameObject g = new GameObject(name);
+		g.transform.parent = root.transform;
+		return g;
+	}
+
+	T Make<T>(string name) where T : Component
+	{
+		return (T)Make(typeof(T), name);
+	}
+
+	Component Make(Type t, string name)
+	{
+		Component c = Child(name).AddComponent(t);
+		Fill(c, 3);
+		return c;
+	}
+
+	T Get<T>() where T : Component
+	{
+		return (T)Get(typeof(T));
+	}
+
+	Component Get(Type t)
+	{
+		if (!shared.TryGetValue(t, out Component c))
+		{
+			c = Child(t.Name).AddComponent(t);
+			shared[t] = c;
+			Fill(c, 3);
+		}
+		return c;
+	}
+
+	// Fills null fields: components are shared by type, arrays get eight elements, serializable
+	// classes are made and filled in turn.
+	T Fill<T>(T o, int depth)
+	{
+		if (depth < 0) return o;
+		foreach (FieldInfo f in o.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+		{
+			if (f.IsInitOnly || f.GetValue(o) != null && !(f.GetValue(o) is Array a && a.Length == 0)) continue;
+			object v = Value(f.FieldType, f.Name, depth);
+			if (v != null) f.SetValue(o, v);
+		}
+		return o;
+	}
+
+	object Value(Type t, string name, int depth)
+	{
+		if (t == typeof(GameObject)) return Child(name);
+		if (t == typeof(Transform)) return Child(name).transform;
+		if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract) return typeof(MonoBehaviour).IsAssignableFrom(t) ? Get(t) : Child(name).AddComponent(t);
+		if (t.IsArray)
+		{
+			Type e = t.GetElementType();
+			Array arr = Array.CreateInstance(e, 8);
+			for (int i = 0; i < 8 && !e.IsValueType; i++) arr.SetValue(e == typeof(string) ? name + i : Value(e, name + i, depth - 1), i);
+			return arr;
+		}
+		if (t.IsClass && t.IsSerializable && !typeof(UnityEngine.Object).IsAssignableFrom(t) && t != typeof(string) && t.GetConstructor(Type.EmptyTypes) != null)
+			return Fill(Activator.CreateInstance(t), depth - 1);
+		return null;
+	}
+
+	// The scene starts (PlayerBeh.Start enters the main menu), then Play is pressed.
+	void StartRun()
+	{
+		player.AllTutorialsFinished = true;
+		Driver.Frame();
+		player.HUD.ButtonFunction("Play");
+	}
+
+	[Fact]
+	public void RunStartsWithThreeChasersAndMovesOn()
+	{
+		StartRun();
+		Assert.True(player.Playing);
+		foreach (PlayerBeh.PersuitElement p in player.Persuits)
+		{
+			Assert.Equal(10, p.PersuitBeh.EnemyHP);
+			Assert.True(p.PersuitBeh.AllEnemys.gameObject.activeSelf);
+		}
+		Assert.False(player.HUD.LightRandom.Lamp.enabled);
+		Driver.Run(30);
+		Assert.True(player.RunnedDistance > 0);
+	}
+
+	[Fact]
+	public void SwipePassesObstacleAndLaysTrapThatTripsChaser()
+	{
+		StartRun();
+		ObstacleCtrl o = Make<ObstacleCtrl>("obstacle");
+		o.Left = true;
+		o.Obstacles = new[] { new ObstacleCtrl.ObstacleVariant { anim = Child("obstacle anim").AddComponent<Animation>(), EnemyTrigger = Child("trap") } };
+		o.ChangeUsed(true);
+		player.CurrentObstacle = o;
+		player.HUD.SwipeLeft();
+		Assert.True(o.Used);
+		Assert.True(o.Obstacles[0].EnemyTrigger.activeSelf);
+
+		PersuitTriggerControl chaser = player.Persuits[0].PersuitBeh;
+		player.Persuits[0].persuitClose = 0.6f;
+		BoxCollider trap = o.Obstacles[0].EnemyTrigger.AddComponent<BoxCollider>();
+		trap.gameObject.tag = "EnemyTrap";
+		chaser.SendMessage("OnTriggerEnter", trap);
+		Assert.Equal(6, chaser.EnemyHP);
+		Assert.True(player.Persuits[0].persuitClose < 0.6f);
+		Assert.False(trap.enabled);
+	}
+
+	[Fact]
+	public void ShotEnemyLosesHitPointsThenDiesAndIsReplaced()
+	{
+		StartRun();
+		PersuitTriggerControl chaser = player.Persuits[1].PersuitBeh;
+		EnemyHitFX first = chaser.AllEnemys;
+		player.EnemyMgr.NewShoot();
+		chaser.DealDMG(1, 4, false, string.Empty, 0f);
+		Assert.Equal(6, chaser.EnemyHP);
+		Assert.False(chaser.EnemyDeath);
+		chaser.DealDMG(1, 8, false, string.Empty, 0f);
+		Assert.True(chaser.EnemyDeath);
+		Assert.Equal(1, player.HUD.ZombiesKilled);
+		Assert.Equal(1, player.EnemyMgr.KillsInShoot[0]);
+		Assert.True(Driver.RunUntil(() => chaser.EnemyHP == 10, 200));
+		Assert.NotSame(first, chaser.AllEnemys);
+	}
+
+	[Fact]
+	public void CaughtPlayerDiesAndGetsSecondChanceScreen()
+	{
+		StartRun();
+		Driver.Run(2);
+		player.PersuitCullDown = 0;
+		player.persuitClose = 1f;
+		foreach (PlayerBeh.PersuitElement p in player.Persuits) p.persuitClose = 1f;
+		Assert.True(Driver.RunUntil(() => player.HUD.MenuBeh.Screens[0].activeSelf, 200));
+		Assert.True(player.Catched);
+		Assert.All(player.Persuits, p => Assert.True(p.PersuitBeh.KillPlayer));
+		Assert.Equal(0, player.HUD.MenuBeh.LastMenuId);
+	}
+
+	[Fact]
+	public void BossIsShownAndItsBarFollowsItsHitPoints()
+	{
+		StartRun();
+		player.BossBeh.SpawnBoss();
+		BossHpBar bar = player.HUD.BossHp;
+		Assert.True(bar.gameObject.activeSelf);
+		Assert.Equal(1f, bar.Fill.localScale.x);
+		player.EnemyMgr.NewShoot();
+		player.BossBeh.DealDMG(150, BossControler.DamageType.Gun);
+		Assert.Equal(0.75f, bar.Fill.localScale.x, 3);
+		player.BossBeh.DealDMG(600, BossControler.DamageType.Gun);
+		Assert.False(bar.gameObject.activeSelf);
+		Assert.False(player.BossBeh.Boss);
+	}
+
+	[Fact]
+	public void BossComesOnceTheRunReachesItsDistance()
+	{
+		StartRun();
+		player.Konfig.BossDistanceNeed = 100;
+		player.RunnedDistance = 50;
+		Assert.False(player.SoonWillBeBoss(7));
+		player.RunnedDistance = 95;
+		Assert.True(player.SoonWillBeBoss(7));
+		player.BossBeh.SpawnBoss();
+		Assert.False(player.SoonWillBeBoss(7));
+	}
+
+	[Fact]
+	public void EmptiedGunIsThrownAndComesBackHidden()
+	{
+		powerupRenderers gun = Make<powerupRenderers>("gun");
+		gun.renderers = new Renderer[] { gun.gameObject.AddComponent<MeshRenderer>() };
+		ThrowGun thrower = gun.gameObject.AddComponent<ThrowGun>();
+		gun.ChangeRenderers(true);
+		Assert.True(gun.isActive());
+		thrower.Throw(new Vector3(1, 0.4f, -1), 0.23f);
+		Assert.False(gun.isActive());
+		Driver.Run(10);
+		Assert.NotEqual(Vector3.zero, gun.transform.localPosition);
+		Driver.Run(30);
+		Assert.Equal(Vector3.zero, gun.transform.localPosition);
+		Assert.False(gun.renderers[0].enabled);
+	}
+
+	[Fact]
+	public void BezierGivesItsEndsAndHeadingAndSpeedsShapeProgress()
+	{
+		TurnBezierPath path = Make<TurnBezierPath>("bezier");
+		Vector3[] at = { Vector3.zero, Vector3.forward, Vector3.forward + Vector3.left, Vector3.forward * 1 + Vector3.left * 2 };
+		for (int i = 0; i < 4; i++) { path.Points[i] = Child("p" + i).transform; path.Points[i].position = at[i]; }
+		Assert.Equal(Vector3.zero, path.GetBezierPoint(0));
+		Assert.Equal(at[3], path.GetBezierPoint(1));
+		Assert.Equal(-90f, path.ObjectRotation, 2);
+		path.StartSpeed = 1;
+		path.EndSpeed = 3;
+		Assert.Equal(0.375f, path.GetLerpBasedOnSpeeds(0.5f), 4);
+		Assert.Equal(1f, path.GetLerpBasedOnSpeeds(1f), 4);
+	}
+}

@@ -1,0 +1,141 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Jobs 17 (free-coins ads: no ad here) and 20 (send run results) through PlayerStatistics.
+public class StatisticsTests
+{
+	static T Make<T>(bool active = false) where T : Component
+	{
+		GameObject go = new GameObject(typeof(T).Name);
+		go.SetActive(active);
+		return go.AddComponent<T>();
+	}
+
+	// The runner scene's objects that PlayerStatistics reaches: player, HUD, menu, map, story.
+	static PlayerStatistics Scene()
+	{
+		Driver.Reset();
+		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "stats-" + Guid.NewGuid());
+		StoryConfig story = Make<StoryConfig>();
+		story.Story1 = new StoryConfig.Story { HeroNames = new[] { "Logan", "Megan", "SgtWilliams" } };
+		Menu menu = Make<Menu>();
+		menu.MenuMap = Make<MapBeh>();
+		menu.MenuMap.Story = story;
+		menu.HUD = Make<Hud>();
+		menu.HUD.MenuBeh = menu;
+		menu.Player = Make<PlayerBeh>();
+		menu.Player.HUD = menu.HUD;
+		menu.Player.Konfig = Make<Config>();
+		menu.Player.ActivePerk = new bool[6];
+		menu.HUD.Stats = Make<PlayerStatistics>();
+		menu.HUD.Stats.Player = menu.Player;
+		menu.HUD.Stats.AppVersion = "1.0";
+		GameServer.Start();
+		return menu.HUD.Stats;
+	}
+
+	static GameServer.Request[] Results()
+	{
+		return GameServer.Requests.Where(r => r.Path == "send_player_result").ToArray();
+	}
+
+	[Fact]
+	public void RunCountersReachThePlayerResult()
+	{
+		PlayerStatistics stats = Scene();
+		MassPackCorridor.Initialization();
+		stats.Player.SelPlayer = 1;
+		stats.Player.HUD.score = 120f;
+		stats.Player.HUD.ZombiesKilled = 3;
+		PreviewLabs.PlayerPrefs.SetInt("Story1_Megan_HeadsInOne", 2);
+		PreviewLabs.PlayerPrefs.SetInt("GunLevel5", 4);
+		stats.SpawnObstacle(true, false, false);
+		stats.SpawnObstacle(false, false, true);
+		stats.ObstacleOverturn();
+		stats.SpawnTurn();
+		stats.SpawnBoss(2);
+		stats.GunCollected(5);
+		stats.Secound();
+		stats.PlayerDeath(0, true, true);
+		int before = Results().Length;
+
+		stats.SendStatistics();
+		Assert.True(Driver.RunUntil(() => Results().Length > before, 300));
+
+		var form = Results().Last().Form;
+		Assert.Equal("120", form["Distance"]);
+		Assert.Equal("3", form["Kills"]);
+		Assert.Equal("2", form["Headshots"]);
+		Assert.Equal("1", form["SideObjects"]);
+		Assert.Equal("1", form["SideObjects_knocked_over"]);
+		Assert.Equal("1", form["TopObjects"]);
+		Assert.Equal("0", form["TopObjects_thrown_down"]);
+		Assert.Equal("1", form["Turns"]);
+		Assert.Equal("0", form["Boss_1"]);
+		Assert.Equal("1", form["Boss_2"]);
+		Assert.Equal("1", form["Death_Boss_2"]);
+		Assert.Equal("0", form["Death_Zombie"]);
+		Assert.Equal("1", form["Second_chance"]);
+		Assert.Equal("1", form["SMG"]);
+		Assert.Equal("4", form["SMG_lvl"]);
+		Assert.Equal("144", form["Points"]);
+		Assert.Equal("Megan", form["Character_ID"]);
+		Assert.Equal("1.0", form["app_version"]);
+
+		// The next run starts from nothing.
+		stats.SendStatistics();
+		Assert.True(Driver.RunUntil(() => Results().Length > before + 1, 300));
+		Assert.Equal("0", Results().Last().Form["SideObjects"]);
+	}
+
+	[Fact]
+	public void StoreSwitchOffSendsNothing()
+	{
+		PlayerStatistics stats = Scene();
+		PlayerPrefs.SetString("mass_pack_corridor_store", "{\"store\":{\"send_player_result\":{\"enabled\":false,\"url\":\"" + GameServer.Url + "send_player_result\"}}}");
+		MassPackCorridor.Initialization();
+		int before = Results().Length;
+
+		stats.SendStatistics();
+		Driver.Run(30);
+
+		Assert.Equal(before, Results().Length);
+	}
+
+	[Theory]
+	[InlineData("WatchMovie")]
+	[InlineData("WatchMovieTapjoy")]
+	public void WatchMovieWithNoAdEndsInNoAdsPopup(string function)
+	{
+		Menu menu = Scene().Player.HUD.MenuBeh;
+		menu.enabled = false;
+		menu.gameObject.SetActive(true);
+		menu.RealDeltaTime = 0.05f;
+		menu.SettingsIntro = Make<MenuSettingsIntro>();
+		menu.Player.SFXManager = Make<SoundManager>();
+		menu.Player.SFXManager.Menu = new[] { Make<AudioSource>() };
+		menu.LocText = Make<TextConfig>();
+		menu.LocText.Menu = new[] { new TextConfig.Language { Texts = Enumerable.Range(0, 100).Select(i => "text" + i).ToArray() } };
+		menu.SpecialText = Enumerable.Range(0, 7).Select(i => Make<TextMesh>()).ToArray();
+		menu.SpecialTextLines = Enumerable.Range(0, 3).Select(i => Make<TextLines>()).ToArray();
+		menu.Screens = Enumerable.Range(0, 24).Select(i => new GameObject("Screen" + i)).ToArray();
+		foreach (GameObject screen in menu.Screens)
+		{
+			screen.SetActive(false);
+			AnimateMenu anim = screen.AddComponent<AnimateMenu>();
+			anim.MenuBeh = menu;
+			anim.Popup = true;
+		}
+
+		menu.RunFunction(function);
+		Driver.RunUntil(() => menu.Screens[Menu.POPUP_WINDOW_ONE_BUTTON].activeSelf, 100);
+
+		Assert.False(menu.Screens[Menu.POPUP_WINDOW_NO_BUTTONS].activeSelf);
+		Assert.True(menu.Screens[Menu.POPUP_WINDOW_ONE_BUTTON].activeSelf);
+		Assert.Equal("text" + Menu.POPUP_WINDOW_TEXT_ID_FREE_COINS_NO_ADS_TITLE, menu.SpecialText[2].text);
+		Assert.False(menu.Ads);
+	}
+}
