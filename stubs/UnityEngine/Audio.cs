@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine: audio sources, clips and the listener; they keep what is set and play nothing.
 namespace UnityEngine
 {
-	public enum AudioVelocityUpdateMode { Auto, Fixed, Dynamic }
+	public enum AudioVelocityUpdateMode { Dynamic = 2 }
 
 	public class AudioClip : Object
 	{

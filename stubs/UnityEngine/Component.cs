@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine: Component and Behaviour, with the Unity 4 component shortcuts.
-using System;
-
 namespace UnityEngine
 {
 	public class Component : Object
@@ -12,9 +10,9 @@ namespace UnityEngine
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 
-		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 
+		public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { gameObject.SendMessage(methodName, value, options); }
 
 		public Camera camera { get { return GetComponent<Camera>(); } }

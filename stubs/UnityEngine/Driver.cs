@@ -122,9 +122,9 @@ namespace UnityEngine
 				bool wasActive = go.activeInHierarchy;
 				foreach (Component c in go.components.ToArray()) if (!(c is Transform)) DestroyComponent(c, wasActive);
 				go.transform.Detach();
+				objects.Remove(go);
 				go.transform.destroyed = true;
 				go.destroyed = true;
-				objects.Remove(go);
 			}
 			else if (obj is Component c) DestroyComponent(c, c.gameObject.activeInHierarchy);
 			else obj.destroyed = true;

@@ -60,8 +60,8 @@ namespace UnityEngine
 
 	public class AsyncOperation : YieldInstruction
 	{
-		public bool isDone { get; internal set; } = true;
-		public float progress { get { return isDone ? 1f : 0f; } }
+		public bool isDone { get { return true; } }
+		public float progress { get { return 1f; } }
 		public bool allowSceneActivation { get; set; } = true;
 	}
 

@@ -86,7 +86,7 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public static Camera main { get { Camera[] all = FindObjectsOfType<Camera>(); return all.Length > 0 ? all[0] : null; } }
+		public static Camera main { get { return (Camera)System.Array.Find(FindObjectsOfType(typeof(Camera)), c => ((Camera)c).tag == "MainCamera"); } }
 
 		public DepthTextureMode depthTextureMode { get; set; }
 		public float fieldOfView { get; set; } = 60f;
@@ -110,7 +110,7 @@ namespace UnityEngine
 		public Rect pixelInset { get; set; }
 	}
 
-	public enum LightRenderMode { Auto, ForcePixel, ForceVertex }
+	public enum LightRenderMode { ForcePixel = 1, ForceVertex = 2 }
 
 	public class Light : Behaviour
 	{

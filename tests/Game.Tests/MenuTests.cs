@@ -29,7 +29,6 @@ public class MenuTests
 		menu.gameObject.AddComponent<Camera>();
 		hud.Menu = menu.gameObject;
 		hud.IgnoreInputAtStart = false;
-		menu.Player = hud.Player;
 		menu.Player.PlayerLight.gameObject.AddComponent<Light>();
 		foreach (Pagination p in menu.Paginations)
 			foreach (SpriteRenderer page in p.Pages)
@@ -127,7 +126,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void ToolsOpensSettingsAndCancelClosesInTwoPhases()
+	public void SettingsCancelClosesTheScreenAfterItsAnimation()
 	{
 		hud.ButtonFunction("Tools");
 		Assert.True(menu.gameObject.activeSelf);
@@ -137,10 +136,11 @@ public class MenuTests
 
 		menu.RunFunction("SettingsCancel");
 		Driver.Frame();
-		// First phase: the screen animates out and input is blocked.
+		// While the screen animates out it stays shown and presses are ignored.
 		Assert.True(menu.Screens[2].activeInHierarchy);
-		menu.RunFunction("SettingsSave");
+		menu.RunFunction("SettingsAbout");
 		CloseAnimation();
+		Assert.False(menu.Screens[5].activeSelf);
 		Assert.False(menu.Screens[2].activeSelf);
 		Assert.False(menu.gameObject.activeSelf);
 		Assert.False(hud.InMenu);
@@ -162,19 +162,35 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void Event1PopupOkDarkensTheRoomAndKeepsTheMenuOpen()
+	{
+		menu.OpenMenu(1, true);
+		menu.ShowNotificationEvent1Popup();
+		Assert.True(menu.Screens[21].activeInHierarchy);
+
+		menu.RunFunction("Event1Ok");
+		CloseAnimation();
+		Assert.False(menu.Screens[21].activeSelf);
+		Assert.True(menu.Screens[1].activeInHierarchy);
+		Assert.True(hud.VinieteSwitch.Vinietes[1].activeSelf);
+		Assert.False(hud.VinieteSwitch.Vinietes[0].activeSelf);
+	}
+
+	[Fact]
 	public void SettingsAreSavedToTheSaveFile()
 	{
 		PP.SetInt("Sound", 0);
 		hud.ButtonFunction("Tools");
 		menu.RunFunction("MusicOff");
+		menu.RunFunction("SfxOff");
+		Assert.Equal(0f, menu.SFXManager.SFXVolume);
 		menu.RunFunction("SfxOn");
 		menu.RunFunction("Quality0");
 		menu.RunFunction("SettingsControlsInv");
 		Assert.True(menu.Settings.MusicSelected[2].activeSelf);
-		Assert.False(menu.Settings.MusicSelected[0].activeSelf);
+		Assert.True(menu.Settings.MusicSelected[4].activeSelf);
 		Assert.True(hud.InvertSwipes);
 		Assert.Equal("Inversed", menu.SpecialText[0].text);
-		Assert.Equal(1f, menu.SFXManager.SFXVolume);
 		menu.RunFunction("SettingsSave");
 		CloseAnimation();
 
@@ -217,7 +233,6 @@ public class MenuTests
 			text.Id = 11;
 		}
 		CharacterSelect select = menu.CharacterSelectMenu;
-		select.MenuBeh = menu;
 		// The end of Hud.GenerateRoom: the room is made and hero select opens.
 		foreach (Transform h in menu.MenuMap.Heros)
 			h.gameObject.AddComponent<SpriteRenderer>();

@@ -156,8 +156,10 @@ public class PlayerDataTests
 	[Fact]
 	public void UpgradeGunPaysNextLevelPrice()
 	{
-		konfig.Guns = new[] { new Config.GunConf { Upgrade_Prices = new[] { 100, 200 }, Upgrade_Count = 2 } };
+		konfig.Guns = new[] { new Config.GunConf { UnlockedString = "", Upgrade_Prices = new[] { 100, 200 }, Upgrade_Count = 2 } };
 		menu.GunsStore.Name.gameObject.AddComponent<MeshRenderer>();
+		menu.GunsStore.FullPrice.gameObject.AddComponent<MeshRenderer>();
+		menu.GunsStore.FullPrice.gameObject.AddComponent<MaxTextSize>();
 		menu.GunsStore.GunHolds = new Transform[1];
 		menu.GunsStore.GunAten = new bool[1];
 		menu.GunsStore.GunMats = new[] { new Material() };
@@ -203,6 +205,46 @@ public class PlayerDataTests
 		Assert.True(data.Event1Finished);
 		Assert.Equal(PP.GetInt("GameEvent1IsSick", -1), PP.GetInt("GameEvent1LastSick", -2));
 		Assert.True(PP.GetInt("Event1NextTime", 0) > now);
+	}
+
+	[Fact]
+	public void QualityFromSettingsPicksTheEnemyRenderer()
+	{
+		EnemyHitFX enemy = Get<EnemyHitFX>();
+		menu.RunFunction("Quality0");
+		enemy.ShowEnemyRenderer(true);
+		Assert.True(enemy.EnemyRenderer[1].enabled);
+		Assert.False(enemy.EnemyRenderer[0].enabled);
+
+		menu.RunFunction("Quality2");
+		enemy.ShowEnemyRenderer(true);
+		Assert.True(enemy.EnemyRenderer[0].enabled);
+		Assert.False(enemy.EnemyRenderer[1].enabled);
+		Assert.Equal(2, QualitySettings.GetQualityLevel());
+	}
+
+	[Fact]
+	public void RunHeadshotsAddToTheTotalOnce()
+	{
+		PP.SetInt("Story1_Megan_HeadsInOne", 3);
+		data.SaveAllTotalData();
+		data.SaveAllTotalData();
+		Assert.Equal(3, PP.GetInt("TotalHeadshots", 0));
+
+		data.Story.ClearTempSave();
+		PP.SetInt("Story1_Megan_HeadsInOne", 2);
+		data.SaveAllTotalData();
+		Assert.Equal(5, PP.GetInt("TotalHeadshots", 0));
+	}
+
+	[Fact]
+	public void QuitRunRestoresPerGunHeadshotTotals()
+	{
+		PP.SetInt("Story1_Logan_HeadsGunInTotal2", 4);
+		data.Story.SaveTotalDataAtStart();
+		PP.SetInt("Story1_Logan_HeadsGunInTotal2", 9);
+		data.Story.LoadSavedTotalData();
+		Assert.Equal(4, PP.GetInt("Story1_Logan_HeadsGunInTotal2", 0));
 	}
 
 	[Fact]

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -53,14 +55,16 @@ public class ServicesTests
 	{
 		PlayerPrefs.SetString("device_push_id", "push-21");
 		GameServer.Start();
+		int before = GameServer.Requests.Count;
+		Func<List<GameServer.Request>> sent = () => GameServer.Requests.Skip(before).ToList();
 		try
 		{
 			MassPackCorridor.Initialization();
 			MassPackCorridorActions.StartMainMenu(false);
-			Assert.True(Driver.RunUntil(() => GameServer.Requests.Any(r => r.Path == "login") && GameServer.Requests.Any(r => r.Path == "store"), 10));
+			Assert.True(Driver.RunUntil(() => sent().Any(r => r.Path == "login") && sent().Any(r => r.Path == "store"), 10));
 
 			Assert.Equal("push-21", MassPack.GetPushNotificationId());
-			Assert.All(GameServer.Requests, r => Assert.Equal("push-21", r.Form["device_push_id"]));
+			Assert.All(sent(), r => Assert.Equal("push-21", r.Form["device_push_id"]));
 		}
 		finally
 		{

@@ -7,10 +7,10 @@ using Xunit;
 // Jobs 17 (free-coins ads: no ad here) and 20 (send run results) through PlayerStatistics.
 public class StatisticsTests
 {
-	static T Make<T>(bool active = false) where T : Component
+	static T Make<T>() where T : Component
 	{
 		GameObject go = new GameObject(typeof(T).Name);
-		go.SetActive(active);
+		go.SetActive(false);
 		return go.AddComponent<T>();
 	}
 
@@ -18,7 +18,7 @@ public class StatisticsTests
 	static PlayerStatistics Scene()
 	{
 		Driver.Reset();
-		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "stats-" + Guid.NewGuid());
+		Application.persistentDataPath = Directory.CreateTempSubdirectory("stats").FullName;
 		StoryConfig story = Make<StoryConfig>();
 		story.Story1 = new StoryConfig.Story { HeroNames = new[] { "Logan", "Megan", "SgtWilliams" } };
 		Menu menu = Make<Menu>();
@@ -58,7 +58,11 @@ public class StatisticsTests
 		stats.SpawnTurn();
 		stats.SpawnBoss(2);
 		stats.GunCollected(5);
+		// Deaths before and after a second chance: turn, pursuers, lunch lady, baseball team.
+		stats.PlayerDeath(1, false, false);
+		stats.PlayerDeath(0, false, false);
 		stats.Secound();
+		stats.PlayerDeath(0, true, false);
 		stats.PlayerDeath(0, true, true);
 		int before = Results().Length;
 
@@ -76,8 +80,10 @@ public class StatisticsTests
 		Assert.Equal("1", form["Turns"]);
 		Assert.Equal("0", form["Boss_1"]);
 		Assert.Equal("1", form["Boss_2"]);
+		Assert.Equal("1", form["Death_Turn"]);
+		Assert.Equal("1", form["Death_Zombie"]);
+		Assert.Equal("1", form["Death_Boss_1"]);
 		Assert.Equal("1", form["Death_Boss_2"]);
-		Assert.Equal("0", form["Death_Zombie"]);
 		Assert.Equal("1", form["Second_chance"]);
 		Assert.Equal("1", form["SMG"]);
 		Assert.Equal("4", form["SMG_lvl"]);
