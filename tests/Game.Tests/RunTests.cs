@@ -91,14 +91,14 @@ public class RunTests
 		return c;
 	}
 
-	// Fills null fields: components are shared by type, arrays get eight elements, serializable
+	// Fills null fields but those of the owner's own type (no links to itself): components are shared by type, arrays get eight elements, serializable
 	// classes are made and filled in turn.
 	T Fill<T>(T o, int depth)
 	{
 		if (depth < 0) return o;
 		foreach (FieldInfo f in o.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
 		{
-			if (f.IsInitOnly || f.GetValue(o) != null && !(f.GetValue(o) is Array a && a.Length == 0)) continue;
+			if (f.IsInitOnly || f.FieldType == o.GetType() || f.FieldType.GetElementType() == o.GetType() || f.GetValue(o) != null && !(f.GetValue(o) is Array a && a.Length == 0)) continue;
 			object v = Value(f.FieldType, f.Name, depth);
 			if (v != null) f.SetValue(o, v);
 		}
