@@ -29,6 +29,13 @@ static class Program
 		preload.DownloadingIcon = Child(scene, "DownloadingIcon");
 		preload.DownloadingProcent = Child(scene, "DownloadingProcent").AddComponent<TextMesh>();
 		Driver.RunUntil(() => Driver.ScenesAsked.Contains("runner"), 300);
+		// The scene loads while the downloads started in preload finish.
+		Driver.RunUntil(() => GameServer.Requests.Exists(r => r.Path.EndsWith(".yaml")), 300);
+		Driver.Run(5);
+
+		foreach (GameServer.Request request in GameServer.Requests)
+			Console.WriteLine("server answered: /" + request.Path);
+		Console.WriteLine("store catalogue cached: " + (PlayerPrefs.GetString("mass_pack_corridor_store", "") != ""));
 
 		Console.WriteLine("scenes asked: " + string.Join(", ", Driver.ScenesAsked));
 		foreach (string key in new[] { "GameStart", "IngoreMovie", "SavedQuality", "DevicePower", "NewArmorySesion" })

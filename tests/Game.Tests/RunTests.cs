@@ -260,4 +260,15 @@ public class RunTests
 		Assert.Equal(0.375f, path.GetLerpBasedOnSpeeds(0.5f), 4);
 		Assert.Equal(1f, path.GetLerpBasedOnSpeeds(1f), 4);
 	}
+
+	[Fact]
+	public void ZZDebug()
+	{
+		player.AllTutorialsFinished = true;
+		Driver.Frame();
+		Hud h = player.HUD;
+		Console.Error.WriteLine($"DBG ign={h.IgnoreInputAtStart} load={h.LoadingAssets} anim={h.MenuBeh.Animating} playing={player.Playing} cutAfter={player.CutsceneAfter} menu={h.Menu.activeSelf} inmenu={h.InMenu} next={player.NextCamPos} cammove={player.CamMove}");
+		h.ButtonFunction("Play");
+		Console.Error.WriteLine($"DBG playing={player.Playing}");
+	}
 }
