@@ -71,6 +71,7 @@ namespace UnityEngine
 			ScenesAsked.Clear();
 			Time.Restart();
 			PlayerPrefs.DeleteAll();
+			Resources.Prefabs.Clear();
 		}
 
 		static void StartNew()

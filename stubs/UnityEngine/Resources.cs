@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: Resources (settings assets from JSON and texts from files beside the assembly; blank placeholders for art).
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
 
@@ -11,10 +12,14 @@ namespace UnityEngine
 
 		static string FileOf(string path, string ext) { return Path.Combine(AppContext.BaseDirectory, "Resources", path + ext); }
 
+		// Prefabs that the host holds for a path (Unity's asset database; the tests make them).
+		public static readonly Dictionary<string, Object> Prefabs = new Dictionary<string, Object>();
+
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			string name = Path.GetFileName(path);
 			Object asset;
+			if (Prefabs.TryGetValue(path, out asset)) return asset;
 			if (typeof(ScriptableObject).IsAssignableFrom(systemTypeInstance))
 			{
 				string file = FileOf(path, ".json");

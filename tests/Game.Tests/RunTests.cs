@@ -46,6 +46,14 @@ public class RunTests
 		boss.GetComponent<EnemyHitFX>().Anims = boss.AddComponent<Animator>();
 		player.BossBeh.Bosses = new[] { boss };
 		player.BossBeh.gameObject.AddComponent<BoxCollider>();
+		Hud hud = player.HUD;
+		hud.Menu = hud.MenuBeh.gameObject;
+		hud.RoomGlowFx.gameObject.AddComponent<Camera>();
+		hud.GameplayCamera.gameObject.AddComponent<AudioListener>();
+		player.PlayerLight.gameObject.AddComponent<Light>();
+		player.MainCam.gameObject.AddComponent<Camera>();
+		hud.MenuBeh.gameObject.AddComponent<Camera>();
+		hud.MenuBeh.SettingsIntro.gameObject.SetActive(false);
 		player.HUD.MenuBeh.Screens = new GameObject[24];
 		for (int i = 0; i < 24; i++) player.HUD.MenuBeh.Screens[i] = Child("screen" + i);
 		root.SetActive(true);
@@ -267,6 +275,7 @@ public class RunTests
 		player.AllTutorialsFinished = true;
 		Driver.Frame();
 		Hud h = player.HUD;
+		Console.Error.WriteLine("DBG until " + Driver.RunUntil(() => !h.IgnoreInputAtStart, 200));
 		Console.Error.WriteLine($"DBG ign={h.IgnoreInputAtStart} load={h.LoadingAssets} anim={h.MenuBeh.Animating} playing={player.Playing} cutAfter={player.CutsceneAfter} menu={h.Menu.activeSelf} inmenu={h.InMenu} next={player.NextCamPos} cammove={player.CamMove}");
 		h.ButtonFunction("Play");
 		Console.Error.WriteLine($"DBG playing={player.Playing}");
