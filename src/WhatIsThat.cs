@@ -10,7 +10,7 @@ public class WhatIsThat : MonoBehaviour {
 
 	public float Speed = 1f;
 
-	public float Timer;
+	private float Timer;
 
 	private Vector3 startPos;
 	private Quaternion startRot;

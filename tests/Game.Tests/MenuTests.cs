@@ -1,122 +1,26 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
-using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 using PP = PreviewLabs.PlayerPrefs;
 
 public class MenuTests
 {
-	static readonly int[] Popups = { 11, 14, 15, 16, 19, 20, 22 };
-
-	readonly Dictionary<Type, Component> scene = new Dictionary<Type, Component>();
+	readonly RunnerScene scene = new RunnerScene();
 	readonly string saves = Path.Combine(Path.GetTempPath(), "menu-tests-" + Guid.NewGuid());
 	readonly Hud hud;
 	readonly Menu menu;
 
-	// The runner scene as far as the menu reaches: each scene object once, its public fields filled
-	// with blank objects (inactive, so only the menu and its screens run), and 24 screens under the
-	// menu, each with its AnimateMenu.
 	public MenuTests()
 	{
 		Driver.Reset();
 		Directory.CreateDirectory(saves);
 		Application.persistentDataPath = saves;
-		hud = Get<Hud>();
-		menu = hud.MenuBeh;
-		menu.gameObject.AddComponent<Camera>();
-		hud.Menu = menu.gameObject;
-		hud.IgnoreInputAtStart = false;
-		menu.Player.PlayerLight.gameObject.AddComponent<Light>();
-		foreach (Pagination p in menu.Paginations)
-			foreach (SpriteRenderer page in p.Pages)
-				page.gameObject.AddComponent<BoxCollider>();
-		foreach (FieldInfo f in typeof(TextConfig).GetFields())
-			if (f.FieldType == typeof(TextConfig.Language[]))
-				foreach (TextConfig.Language l in (TextConfig.Language[])f.GetValue(menu.LocText))
-					l.Texts = Enumerable.Repeat("", 200).ToArray();
-		StoryConfig story = menu.MenuMap.Story;
-		story.Story1.HeroNames = new[] { "Logan", "Megan", "Sgt" };
-		StoryConfig.Step[] steps = new StoryConfig.Step[3];
-		for (int i = 0; i < steps.Length; i++)
-			steps[i] = new StoryConfig.Step { Misje = new[] { Fill(new StoryConfig.Misja(), 1), Fill(new StoryConfig.Misja(), 1), Fill(new StoryConfig.Misja(), 1) } };
-		story.Story1.Klasy = new[] { new StoryConfig.Klasa { Steps = steps } };
-		for (int i = 0; i < menu.Screens.Length; i++)
-		{
-			GameObject screen = new GameObject("Screen" + i);
-			screen.transform.parent = menu.transform;
-			screen.SetActive(false);
-			AnimateMenu anim = screen.AddComponent<AnimateMenu>();
-			anim.MenuBeh = menu;
-			anim.Popup = Array.IndexOf(Popups, i) >= 0;
-			menu.Screens[i] = screen;
-		}
-		menu.Screens[2].AddComponent<SettingsBeh>();
-		menu.Settings = menu.Screens[2].GetComponent<SettingsBeh>();
-		Fill(menu.Settings, 0);
+		menu = scene.Menu();
+		hud = menu.HUD;
 		// The runner scene starts with the menu active; its Start hides it.
 		menu.gameObject.SetActive(true);
 		Driver.Frame();
-	}
-
-	T Get<T>() where T : Component { return (T)Get(typeof(T)); }
-
-	Component Get(Type t)
-	{
-		Component c;
-		if (!scene.TryGetValue(t, out c))
-		{
-			GameObject go = new GameObject(t.Name);
-			go.SetActive(false);
-			scene[t] = c = go.AddComponent(t);
-			Fill(c, 0);
-		}
-		return c;
-	}
-
-	T Fill<T>(T o, int depth)
-	{
-		foreach (FieldInfo f in o.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
-			if (f.GetValue(o) == null)
-				f.SetValue(o, Blank(f.FieldType, depth, false));
-		return o;
-	}
-
-	object Blank(Type t, int depth, bool element)
-	{
-		if (t == typeof(string)) return "";
-		if (t == typeof(GameObject)) return new GameObject("blank");
-		if (t == typeof(Transform)) return new GameObject("blank").transform;
-		if (typeof(MonoBehaviour).IsAssignableFrom(t) && !element) return Get(t);
-		if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract)
-		{
-			GameObject go = new GameObject(t.Name);
-			go.SetActive(false);
-			Component c = go.AddComponent(t);
-			if (c is MonoBehaviour) Fill(c, depth);
-			return c;
-		}
-		if (t.IsArray)
-		{
-			Type e = t.GetElementType();
-			Array a = Array.CreateInstance(e, depth == 0 ? 24 : depth < 3 ? 8 : 0);
-			for (int i = 0; i < a.Length; i++)
-			{
-				object v = Blank(e, depth + 1, true);
-				if (v != null) a.SetValue(v, i);
-			}
-			return a;
-		}
-		if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
-		if (t.IsClass && t.IsSerializable && depth < 5 && t.GetConstructor(Type.EmptyTypes) != null)
-		{
-			object x = Activator.CreateInstance(t);
-			Fill(x, depth + 1);
-			return x;
-		}
-		return null;
 	}
 
 	void CloseAnimation()

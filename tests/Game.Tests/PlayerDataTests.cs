@@ -1,7 +1,5 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 using PP = PreviewLabs.PlayerPrefs;
@@ -10,82 +8,29 @@ using PP = PreviewLabs.PlayerPrefs;
 // PlayerData as Menu, PlayerBeh, StoryConfig and Logo reach it.
 public class PlayerDataTests
 {
-	readonly Dictionary<Type, Component> scene = new Dictionary<Type, Component>();
+	readonly RunnerScene scene = new RunnerScene();
 	readonly Menu menu;
 	readonly PlayerData data;
 	readonly Config konfig;
 
-	// The runner scene as far as these jobs reach: each scene object once, inactive, its public
-	// fields filled with blank objects; PlayerData active so its Awake and invokes run.
+	// The runner scene as far as these jobs reach; PlayerData active so its Awake and invokes run.
 	public PlayerDataTests()
 	{
 		Driver.Reset();
 		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "playerdata-" + Guid.NewGuid());
-		menu = Get<Menu>();
-		data = Get<PlayerData>();
-		konfig = Get<Config>();
+		menu = scene.Get<Menu>();
+		data = scene.Get<PlayerData>();
+		konfig = scene.Get<Config>();
 		konfig.Perks = new[] { Perk("PerkPrecision", 30), Perk("PerkMoreBullets", 50) };
 		menu.PerksStore.Perks = new GenerateStorePage.StoreObj[0];
 		data.Story.Story1 = new StoryConfig.Story { HeroNames = new[] { "Logan", "Megan", "Sgt" } };
 		data.Story.Story1.Klasy = new[] { new StoryConfig.Klasa { Steps = new StoryConfig.Step[0] } };
 		foreach (GameObject screen in menu.Screens)
 			screen.SetActive(false);
-		foreach (SpriteRenderer page in menu.Paginations[0].Pages)
-			page.gameObject.AddComponent<BoxCollider>();
 		data.gameObject.SetActive(true);
 	}
 
 	static Config.Perk Perk(string save, int price) { return new Config.Perk { Save = save, Price = price }; }
-
-	T Get<T>() where T : Component { return (T)Get(typeof(T)); }
-
-	Component Get(Type t)
-	{
-		Component c;
-		if (!scene.TryGetValue(t, out c))
-		{
-			GameObject go = new GameObject(t.Name);
-			go.SetActive(false);
-			scene[t] = c = go.AddComponent(t);
-			Fill(c, 0);
-		}
-		return c;
-	}
-
-	void Fill(object o, int depth)
-	{
-		foreach (FieldInfo f in o.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
-			if (f.GetValue(o) == null)
-				f.SetValue(o, Blank(f.FieldType, depth));
-	}
-
-	object Blank(Type t, int depth)
-	{
-		if (t == typeof(string)) return "";
-		if (t == typeof(GameObject)) return new GameObject("blank");
-		if (t == typeof(Transform)) return new GameObject("blank").transform;
-		if (typeof(MonoBehaviour).IsAssignableFrom(t)) return Get(t);
-		if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract) return new GameObject(t.Name).AddComponent(t);
-		if (t.IsArray)
-		{
-			Type e = t.GetElementType();
-			Array a = Array.CreateInstance(e, e == typeof(string) ? 200 : depth < 2 ? 24 : 0);
-			for (int i = 0; i < a.Length; i++)
-			{
-				object v = Blank(e, depth + 1);
-				if (v != null) a.SetValue(v, i);
-			}
-			return a;
-		}
-		if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
-		if (t.IsClass && t.IsSerializable && depth < 2 && t.GetConstructor(Type.EmptyTypes) != null)
-		{
-			object x = Activator.CreateInstance(t);
-			Fill(x, depth + 1);
-			return x;
-		}
-		return null;
-	}
 
 	[Fact]
 	public void BuyPerkPaysItsPriceOrOpensNoCoins()
@@ -138,7 +83,7 @@ public class PlayerDataTests
 	{
 		konfig.SecondChancePrices = new Vector3(10, 20, 40);
 		menu.Screens[0].SetActive(false);
-		Fill(menu.Screens[0].AddComponent<SecoundChanceMenu>(), 0);
+		scene.Fill(menu.Screens[0].AddComponent<SecoundChanceMenu>(), 0);
 		menu.MenuMap.Desc2.gameObject.AddComponent<TextMesh>();
 		menu.Player.Persuits = new PlayerBeh.PersuitElement[0];
 		menu.SecChFillButt.Connected = new SecondChanceFillButton[0];
@@ -163,6 +108,8 @@ public class PlayerDataTests
 		menu.GunsStore.GunHolds = new Transform[1];
 		menu.GunsStore.GunAten = new bool[1];
 		menu.GunsStore.GunMats = new[] { new Material() };
+		foreach (SpriteRenderer page in menu.GunsStore.Page.Pages)
+			page.gameObject.AddComponent<BoxCollider>();
 		PP.SetInt("Coins", 150);
 		menu.RunFunction("UpgradeGun");
 		Assert.Equal(50, PP.GetInt("Coins", 0));
@@ -210,7 +157,7 @@ public class PlayerDataTests
 	[Fact]
 	public void QualityFromSettingsPicksTheEnemyRenderer()
 	{
-		EnemyHitFX enemy = Get<EnemyHitFX>();
+		EnemyHitFX enemy = scene.Get<EnemyHitFX>();
 		menu.RunFunction("Quality0");
 		enemy.ShowEnemyRenderer(true);
 		Assert.True(enemy.EnemyRenderer[1].enabled);

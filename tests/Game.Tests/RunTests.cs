@@ -7,7 +7,8 @@ using Xunit;
 
 // The run (JOBS.md #7-#10) on a runner scene made here: every public component, GameObject and
 // Transform field the scene would fill gets a plain object, shared by type so the pieces see each
-// other (Player.HUD.Player is the same PlayerBeh).
+// other (Player.HUD.Player is the same PlayerBeh), but for what the scene holds several of (chasers,
+// enemies, guns).
 public class RunTests
 {
 	readonly Dictionary<Type, Component> shared = new Dictionary<Type, Component>();
@@ -28,6 +29,7 @@ public class RunTests
 		k.CollectableConfig = new Config.CollectableConf[0];
 		k.Event1CollectableConfig = new Config.CollectableConf[0];
 		k.BossHp = 600;
+		k.PersuitSlowDown = new Vector2(0.2f, 0.2f);
 		EnemyManager mgr = player.EnemyMgr;
 		mgr.EnemyStartHP = 10;
 		mgr.GunHitAnims = mgr.GunDeathsAnims = mgr.DeathsAnims = mgr.DeathsTopAnims = new[] { "a" };
@@ -39,23 +41,43 @@ public class RunTests
 		player.enemies = new Animator[3];
 		for (int i = 0; i < 3; i++)
 		{
-			player.Persuits[i] = Fill(new PlayerBeh.PersuitElement(), 1);
+			player.Persuits[i] = Fill(new PlayerBeh.PersuitElement { PersuitBeh = Make<PersuitTriggerControl>("persuit" + i) }, 1);
 			player.Persuits[i].PersuitBeh.PersuitID = i;
 		}
 		GameObject boss = Make<EnemyHitFX>("boss").gameObject;
 		boss.GetComponent<EnemyHitFX>().Anims = boss.AddComponent<Animator>();
 		player.BossBeh.Bosses = new[] { boss };
+		player.BossBeh.CurrBoss = null;
 		player.BossBeh.gameObject.AddComponent<BoxCollider>();
+		player.Gun = Make<powerupRenderers>("gun");
+		player.ShootGun = Make<powerupRenderers>("shotgun");
+		player.SMG = Make<powerupRenderers>("smg");
+		foreach (powerupRenderers g in new[] { player.Gun, player.ShootGun, player.SMG }) g.gameObject.AddComponent<ThrowGun>();
+		foreach (AudioSource a in player.SFXManager.ZombieeVoiceSource) Fill(a.gameObject.AddComponent<UpdateSourceVolume>(), 0);
+		// Engine parts that sit beside the scripts on their objects.
 		Hud hud = player.HUD;
-		hud.Menu = hud.MenuBeh.gameObject;
 		hud.RoomGlowFx.gameObject.AddComponent<Camera>();
 		hud.GameplayCamera.gameObject.AddComponent<AudioListener>();
-		player.PlayerLight.gameObject.AddComponent<Light>();
-		player.MainCam.gameObject.AddComponent<Camera>();
+		hud.GameplayCamera.gameObject.AddComponent<GUILayer>();
 		hud.MenuBeh.gameObject.AddComponent<Camera>();
+		player.MainCam.gameObject.AddComponent<Camera>().tag = "MainCamera";
+		player.CameraAnimator = player.CamGameplayBeh.gameObject.AddComponent<Animator>();
+		player.PlayerLight.gameObject.AddComponent<Light>();
+		player.BlobShadow.gameObject.AddComponent<MeshRenderer>();
+		// The menu and its screens, texts and story (downloaded in the game).
+		hud.Menu = hud.MenuBeh.gameObject;
 		hud.MenuBeh.SettingsIntro.gameObject.SetActive(false);
-		player.HUD.MenuBeh.Screens = new GameObject[24];
-		for (int i = 0; i < 24; i++) player.HUD.MenuBeh.Screens[i] = Child("screen" + i);
+		foreach (GameObject t in hud.Tutorials) t.SetActive(false);
+		hud.MenuBeh.Screens = new GameObject[24];
+		for (int i = 0; i < 24; i++) hud.MenuBeh.Screens[i] = Child("screen" + i);
+		string[] texts = new string[200];
+		Array.Fill(texts, "");
+		foreach (FieldInfo f in typeof(TextConfig).GetFields())
+			if (f.FieldType == typeof(TextConfig.Language[]))
+				foreach (TextConfig.Language l in (TextConfig.Language[])f.GetValue(hud.MenuBeh.LocText)) l.Texts = texts;
+		StoryConfig.Misja[] missions = new StoryConfig.Misja[8];
+		for (int i = 0; i < 8; i++) missions[i] = Fill(new StoryConfig.Misja(), 1);
+		hud.MenuBeh.MenuMap.Story.Story1.Klasy = new[] { new StoryConfig.Klasa { Steps = new[] { new StoryConfig.Step { Misje = missions } } } };
 		root.SetActive(true);
 	}
 
@@ -79,7 +101,7 @@ public class RunTests
 	Component Make(Type t, string name)
 	{
 		Component c = Child(name).AddComponent(t);
-		Fill(c, 3);
+		Fill(c, 4);
 		return c;
 	}
 
@@ -94,7 +116,7 @@ public class RunTests
 		{
 			c = Child(t.Name).AddComponent(t);
 			shared[t] = c;
-			Fill(c, 3);
+			Fill(c, 4);
 		}
 		return c;
 	}
@@ -118,6 +140,8 @@ public class RunTests
 		if (t == typeof(GameObject)) return Child(name);
 		if (t == typeof(Transform)) return Child(name).transform;
 		if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract) return typeof(MonoBehaviour).IsAssignableFrom(t) ? Get(t) : Child(name).AddComponent(t);
+		if (t == typeof(string)) return "";
+		if (t == typeof(AudioClip)) return new AudioClip();
 		if (t.IsArray)
 		{
 			Type e = t.GetElementType();
@@ -134,7 +158,7 @@ public class RunTests
 	void StartRun()
 	{
 		player.AllTutorialsFinished = true;
-		Driver.Frame();
+		Assert.True(Driver.RunUntil(() => !player.HUD.IgnoreInputAtStart, 100));
 		player.HUD.ButtonFunction("Play");
 	}
 
@@ -240,12 +264,10 @@ public class RunTests
 	[Fact]
 	public void EmptiedGunIsThrownAndComesBackHidden()
 	{
-		powerupRenderers gun = Make<powerupRenderers>("gun");
-		gun.renderers = new Renderer[] { gun.gameObject.AddComponent<MeshRenderer>() };
-		ThrowGun thrower = gun.gameObject.AddComponent<ThrowGun>();
+		StartRun();
+		powerupRenderers gun = player.Gun;
 		gun.ChangeRenderers(true);
-		Assert.True(gun.isActive());
-		thrower.Throw(new Vector3(1, 0.4f, -1), 0.23f);
+		Driver.Frame();
 		Assert.False(gun.isActive());
 		Driver.Run(10);
 		Assert.NotEqual(Vector3.zero, gun.transform.localPosition);
@@ -267,17 +289,5 @@ public class RunTests
 		path.EndSpeed = 3;
 		Assert.Equal(0.375f, path.GetLerpBasedOnSpeeds(0.5f), 4);
 		Assert.Equal(1f, path.GetLerpBasedOnSpeeds(1f), 4);
-	}
-
-	[Fact]
-	public void ZZDebug()
-	{
-		player.AllTutorialsFinished = true;
-		Driver.Frame();
-		Hud h = player.HUD;
-		Console.Error.WriteLine("DBG until " + Driver.RunUntil(() => !h.IgnoreInputAtStart, 200));
-		Console.Error.WriteLine($"DBG ign={h.IgnoreInputAtStart} load={h.LoadingAssets} anim={h.MenuBeh.Animating} playing={player.Playing} cutAfter={player.CutsceneAfter} menu={h.Menu.activeSelf} inmenu={h.InMenu} next={player.NextCamPos} cammove={player.CamMove}");
-		h.ButtonFunction("Play");
-		Console.Error.WriteLine($"DBG playing={player.Playing}");
 	}
 }
