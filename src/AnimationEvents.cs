@@ -14,17 +14,5 @@ public class AnimationEvents : MonoBehaviour {
 	public Transform GunPivot;
 	public Transform LightPivot;
 
-	public HeroSounds Sounds;
-
-	[System.Serializable]
-	public class HeroSounds {
-		public AudioClip[] Start;
-		public AudioClip[] Collect;
-		public AudioClip[] Effort;
-		public AudioClip[] Shooting;
-		public AudioClip[] SmgLongShooting;
-		public AudioClip[] Kill;
-		public AudioClip[] Die;
-		public AudioClip[] DieInTurn;
-	}
+	public SoundManager.HeroSounds Sounds;
 }

@@ -434,9 +434,8 @@ public partial class PlayerBeh : MonoBehaviour {
 			Konfig.PersuitConfigs[i].Done = false;
 		}
 		
-		// This loop takes its bound from PlayerConfigs but resets PersuitConfigs.
 		for(int i = 1; i < Konfig.PlayerConfigs.Length; i++){
-			Konfig.PersuitConfigs[i].Done = false;
+			Konfig.PlayerConfigs[i].Done = false;
 		}
 		
 		for(int i = 1; i < Konfig.NearConfigs.Length; i++){
