@@ -138,8 +138,6 @@ public class MenuTests
 		}
 		CharacterSelect select = menu.CharacterSelectMenu;
 		// The end of Hud.GenerateRoom: the room is made and hero select opens.
-		foreach (Transform h in menu.MenuMap.Heros)
-			h.gameObject.AddComponent<SpriteRenderer>();
 		menu.OpenMenu(1, true);
 		room.CheckIfHeroAvaiable();
 		room.ShowName(menu.PlayerId);
@@ -157,5 +155,24 @@ public class MenuTests
 		CloseAnimation();
 		Assert.False(menu.Screens[1].activeSelf);
 		Assert.True(menu.Screens[10].activeSelf);
+	}
+
+	[Fact]
+	public void DebugCleanWipesTheSaves()
+	{
+		PP.SetInt("Coins", 500);
+		PP.SetInt("Story1_Megan_step", 3);
+		PP.SetInt("GunLevel3", 4);
+		PP.SetInt("DiaryPage_0", 2);
+		PP.SetInt("GameStart", 1);
+		menu.Locker.PagesResource = new[] { "Page01" };
+		hud.CharactersRoomCtrl.Heroes = new[] { new GameObject("Logan"), new GameObject("Megan"), new GameObject("Sgt") };
+
+		menu.RunFunction("Debug_clean");
+		Assert.Equal(0, PP.GetInt("Coins", -1));
+		Assert.Equal(1, PP.GetInt("Story1_Megan_step", -1));
+		Assert.Equal(0, PP.GetInt("GunLevel3", -1));
+		Assert.Equal(0, PP.GetInt("DiaryPage_0", -1));
+		Assert.Equal(0, PP.GetInt("GameStart", -1));
 	}
 }

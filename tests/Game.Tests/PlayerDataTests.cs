@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using PP = PreviewLabs.PlayerPrefs;
 
-// Jobs 9 (second chance), 12 (perks), 13 (gun upgrade), 25 (Event1) and the tutorial's end, through
+// Jobs 9 (second chance), 12 (perks), 13 (gun upgrade), 22 and 25 (the tutorial's end, Event1), through
 // PlayerData as Menu, PlayerBeh, StoryConfig and Logo reach it.
 public class PlayerDataTests
 {
@@ -152,6 +152,17 @@ public class PlayerDataTests
 		Assert.True(data.Event1Finished);
 		Assert.Equal(PP.GetInt("GameEvent1IsSick", -1), PP.GetInt("GameEvent1LastSick", -2));
 		Assert.True(PP.GetInt("Event1NextTime", 0) > now);
+	}
+
+	[Fact]
+	public void TutorialEndKeepsAPlannedEvent1AndReportsTheEngagementWithoutADevice()
+	{
+		// MP (analytics, Crashlytics) and MPC up, as preload starts them; the engagement action goes
+		// through MPC to MP, where no Tapjoy answers.
+		MassPackCorridor.Initialization();
+		PP.SetInt("Event1NextTime", 1234);
+		menu.PlayerFinishedTutorial();
+		Assert.Equal(1234, PP.GetInt("Event1NextTime", 0));
 	}
 
 	[Fact]

@@ -31,8 +31,6 @@ public class RoomTests
 		hud.RoomGlowFx.gameObject.AddComponent<Camera>();
 		foreach (GameObject frame in menu.MenuMap.MapPrefabs)
 			scene.Fill(frame.AddComponent<MapFrame>(), 1);
-		foreach (Transform h in menu.MenuMap.Heros)
-			h.gameObject.AddComponent<SpriteRenderer>();
 		menu.MenuMap.Story.Story1.Klasy[0].Class = "Class1";
 		PP.SetInt("HeroSkin1", 2);
 
@@ -60,6 +58,8 @@ public class RoomTests
 			mesh.HeroMats = new Material[0];
 		}
 		hud.gameObject.SetActive(true);
+		menu.gameObject.SetActive(true);
+		Driver.Frame();
 
 		hud.StartCoroutine("GenerateRoom");
 		Assert.True(hud.LoadingAssets);

@@ -24,6 +24,8 @@ public class RunnerScene
 		foreach (Pagination p in menu.Paginations)
 			foreach (SpriteRenderer page in p.Pages)
 				page.gameObject.AddComponent<BoxCollider>();
+		foreach (Transform h in menu.MenuMap.Heros)
+			h.gameObject.AddComponent<SpriteRenderer>();
 		StoryConfig story = menu.MenuMap.Story;
 		story.Story1.HeroNames = new[] { "Logan", "Megan", "Sgt" };
 		StoryConfig.Step[] steps = new StoryConfig.Step[3];

@@ -5,8 +5,13 @@ using UnityEngine;
 using Xunit;
 
 // Jobs 17 (free-coins ads: no ad here) and 20 (send run results) through PlayerStatistics.
-public class StatisticsTests
+public class StatisticsTests : IDisposable
 {
+	public void Dispose()
+	{
+		GameServer.Stop();
+	}
+
 	static T Make<T>() where T : Component
 	{
 		GameObject go = new GameObject(typeof(T).Name);

@@ -14,7 +14,8 @@ public class StoreTests
 	{
 		Driver.Reset();
 		Application.persistentDataPath = Directory.CreateTempSubdirectory("store-tests").FullName;
-		// The store catalogue cached at an earlier start: the glock's gold upgrade is an in-app purchase.
+		// Offline, with the store catalogue cached at an earlier start: the glock's gold upgrade is an
+		// in-app purchase.
 		PlayerPrefs.SetString("mass_pack_corridor_store", "{\"store\":{\"gun\":[{\"name\":\"glock\",\"upgrade\":[{\"name\":\"upgrade_gold\",\"iap_id\":\"Glock Full Upgrade\"}]}]}}");
 		menu = scene.Menu();
 		menu.gameObject.SetActive(true);
@@ -50,6 +51,7 @@ public class StoreTests
 
 	void Loaded(GenerateSkinsPage skins)
 	{
+		Assert.True(Driver.RunUntil(() => skins.Loading.activeSelf, 60));
 		Assert.True(Driver.RunUntil(() => !skins.Active && !skins.Loading.activeSelf, 60));
 	}
 
