@@ -220,9 +220,9 @@ public class ShowSummary : MonoBehaviour
         if (timer > 2.5f && !EtapFinished[3])
         {
             
-            if (Values[2] > (int)PlayerPrefs.GetFloat("BestScore", 0f))
+            if (Values[2] >= (int)PlayerPrefs.GetFloat("BestScore", 0f))
             {
-                Texts[4].text = "" + Values[5];
+                Texts[4].text = "" + (int)Values[2];
             }
             EtapFinished[3] = true;
         }
@@ -597,7 +597,7 @@ public class ShowSummary : MonoBehaviour
         // This is the coin total once run rations and collected rations are in, before boss,
         // unlock or diary rewards. Skip snaps the counter to this value when it cuts the early
         // animation short.
-        CoinsBeforeRevards = PlayerPrefs.GetInt("Coins", 0) + (int)Values[3] + (int)Values[4];
+        CoinsBeforeRevards = PlayerPrefs.GetInt("Coins", 0) - RevardBossPrice + (int)Values[3] + (int)Values[4];
         Player.Data.AddCoins((int)Values[3] + (int)Values[4]);
 
             if (PlayerPrefs.GetFloat("BestDistance", 0f) < distance) PlayerPrefs.SetFloat("BestDistance", distance);

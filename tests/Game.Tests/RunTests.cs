@@ -18,6 +18,8 @@ public class RunTests
 	public RunTests()
 	{
 		Driver.Reset();
+		// A new start of the game: the class map is built again.
+		MapBeh.MapGenerated = false;
 		Application.persistentDataPath = Directory.CreateTempSubdirectory("run").FullName;
 		root = new GameObject("runner");
 		root.SetActive(false);
@@ -29,6 +31,7 @@ public class RunTests
 		k.CollectableConfig = new Config.CollectableConf[0];
 		k.Event1CollectableConfig = new Config.CollectableConf[0];
 		k.BossHp = 600;
+		k.BossDistanceNeed = 1000;
 		k.PersuitSlowDown = new Vector2(0.2f, 0.2f);
 		EnemyManager mgr = player.EnemyMgr;
 		mgr.EnemyStartHP = 10;
@@ -68,8 +71,14 @@ public class RunTests
 		hud.Menu = hud.MenuBeh.gameObject;
 		hud.MenuBeh.SettingsIntro.gameObject.SetActive(false);
 		foreach (GameObject t in hud.Tutorials) t.SetActive(false);
+		Fill(hud.Tutorials[0].AddComponent<TutorialAnimation>(), 1);
+		Fill(hud.Tutorials[1].AddComponent<TutorialAnimSimple>(), 1);
 		hud.MenuBeh.Screens = new GameObject[24];
-		for (int i = 0; i < 24; i++) hud.MenuBeh.Screens[i] = Child("screen" + i);
+		for (int i = 0; i < 24; i++)
+		{
+			hud.MenuBeh.Screens[i] = Child("screen" + i);
+			hud.MenuBeh.Screens[i].AddComponent<AnimateMenu>().MenuBeh = hud.MenuBeh;
+		}
 		string[] texts = new string[200];
 		Array.Fill(texts, "");
 		foreach (FieldInfo f in typeof(TextConfig).GetFields())
@@ -78,6 +87,40 @@ public class RunTests
 		StoryConfig.Misja[] missions = new StoryConfig.Misja[8];
 		for (int i = 0; i < 8; i++) missions[i] = Fill(new StoryConfig.Misja(), 1);
 		hud.MenuBeh.MenuMap.Story.Story1.Klasy = new[] { new StoryConfig.Klasa { Steps = new[] { new StoryConfig.Step { Misje = missions } } } };
+		// What sits on closed menu screens stays off until they open; engine parts beside the rest.
+		foreach (Type t in new[] { typeof(MapBeh), typeof(GunsList), typeof(GenerateStorePage), typeof(GenerateSkinsPage), typeof(GenerateLocker), typeof(DiaryPageReader), typeof(SecondChanceFillButton) })
+			Get(t).gameObject.SetActive(false);
+		Get<AssetGPULoader>().gameObject.AddComponent<Camera>();
+		hud.MenuBeh.MenuMap.Desc2.gameObject.AddComponent<TextMesh>();
+		Get<AmbientParticle>().gameObject.AddComponent<ParticleSystem>();
+		foreach (SpriteRenderer page in Get<Pagination>().Pages) page.gameObject.AddComponent<BoxCollider>();
+		// The hero model that the player loads at the start, with the points the rig hangs on.
+		Fill(RunnerScene.Prefab(player.Heroes[0].SkinNames[0], typeof(AnimationEvents)).GetComponent<AnimationEvents>(), 1);
+		// The level's pools: floor pieces two units long, chained through their Next; obstacles, pickups and trash.
+		LevelBeh level = player.Level;
+		level.PeacesInMemory = 5;
+		level.ObstaclesInMemory = 4;
+		level.StartObstacleSpawnFrequency = new Vector2(20, 30);
+		Fill(level.ClassEntryDoors.gameObject.AddComponent<ClassEntry>(), 0);
+		foreach (Transform pool in new[] { level.Simple, level.TurnStart, level.TurnEnd })
+			for (int i = 0; i < 6; i++)
+			{
+				PeaceCtrl piece = Child("piece").AddComponent<PeaceCtrl>();
+				piece.transform.parent = pool;
+				piece.boostSpawnPoints = new Transform[0];
+				piece.Next = Child("next").transform;
+				piece.Next.parent = piece.transform;
+				piece.Next.localPosition = Vector3.forward * 2;
+			}
+		foreach (Transform pool in new[] { level.SimpleObstacle, level.MediumObstacle, level.HardObstacle, level.Powerup, level.Collectable, level.ExplosionOnWall, level.LaserBomb })
+			for (int i = 0; i < 6; i++)
+			{
+				GameObject o = Child("obstacle");
+				o.tag = "Obstacle";
+				o.AddComponent<ObstacleCtrl>();
+				o.transform.parent = pool;
+			}
+		for (int i = 0; i < 10; i++) Child("trash").transform.parent = level.TrashSimple;
 		root.SetActive(true);
 	}
 
@@ -154,16 +197,26 @@ public class RunTests
 		return null;
 	}
 
-	// The scene starts (PlayerBeh.Start enters the main menu), then Play is pressed.
+	// The scene starts (PlayerBeh.Start loads the level's pools and enters the main menu), then the tutorials count as done and Play is pressed.
 	void StartRun()
 	{
-		player.AllTutorialsFinished = true;
 		Assert.True(Driver.RunUntil(() => !player.HUD.IgnoreInputAtStart, 100));
+		player.AllTutorialsFinished = true;
 		player.HUD.ButtonFunction("Play");
 	}
 
+	// An obstacle to swipe left, as the player's trigger hands it over.
+	ObstacleCtrl LeftObstacle()
+	{
+		ObstacleCtrl o = Make<ObstacleCtrl>("obstacle");
+		o.Left = true;
+		o.Obstacles = new[] { new ObstacleCtrl.ObstacleVariant { anim = Child("obstacle anim").AddComponent<Animation>(), EnemyTrigger = Child("trap") } };
+		o.ChangeUsed(true);
+		return o;
+	}
+
 	[Fact]
-	public void RunStartsWithThreeChasersAndMovesOn()
+	public void RunStartsWithThreeChasersAndLaysTheTrackAhead()
 	{
 		StartRun();
 		Assert.True(player.Playing);
@@ -175,17 +228,20 @@ public class RunTests
 		Assert.False(player.HUD.LightRandom.Lamp.enabled);
 		Driver.Run(30);
 		Assert.True(player.RunnedDistance > 0);
+		// The level lays pieces and obstacles ahead as the player advances.
+		LevelBeh level = player.Level;
+		Driver.Run(120);
+		float z = player.transform.position.z;
+		Assert.True(level.stageCount > 5);
+		Assert.Contains(level.LastUsedPeaces, p => p.Next.position.z > z + 3);
+		Assert.Contains(level.LastUsedObstacles, o => o && o.transform.position.z > z);
 	}
 
 	[Fact]
 	public void SwipePassesObstacleAndLaysTrapThatTripsChaser()
 	{
 		StartRun();
-		ObstacleCtrl o = Make<ObstacleCtrl>("obstacle");
-		o.Left = true;
-		o.Obstacles = new[] { new ObstacleCtrl.ObstacleVariant { anim = Child("obstacle anim").AddComponent<Animation>(), EnemyTrigger = Child("trap") } };
-		o.ChangeUsed(true);
-		player.CurrentObstacle = o;
+		ObstacleCtrl o = player.CurrentObstacle = LeftObstacle();
 		player.HUD.SwipeLeft();
 		Assert.True(o.Used);
 		Assert.True(o.Obstacles[0].EnemyTrigger.activeSelf);
@@ -274,6 +330,34 @@ public class RunTests
 		Driver.Run(30);
 		Assert.Equal(Vector3.zero, gun.transform.localPosition);
 		Assert.False(gun.renderers[0].enabled);
+	}
+
+	[Fact]
+	public void PauseStopsTimeResumeRestartsItAndQuitRollsTheRunBack()
+	{
+		// The first run (tutorials unfinished) starts from Survivors, which snapshots the hero's totals.
+		Assert.True(Driver.RunUntil(() => !player.HUD.IgnoreInputAtStart, 100));
+		player.HUD.ButtonFunction("Survivors");
+		Assert.True(player.Playing);
+		string overturns = StoryConfig.GameSave + player.HUD.MenuBeh.MenuMap.Story.Story1.HeroNames[0] + "_OverturnInTotal";
+		player.CurrentObstacle = LeftObstacle();
+		player.HUD.SwipeLeft();
+		Assert.Equal(1, PreviewLabs.PlayerPrefs.GetInt(overturns, 0));
+
+		Menu menu = player.HUD.MenuBeh;
+		player.HUD.ButtonFunction("Pause");
+		Driver.Run(15);
+		Assert.Equal(0f, Time.timeScale);
+		Assert.True(menu.Screens[9].activeSelf);
+		menu.RunFunction("PauseResume");
+		Assert.True(Driver.RunUntil(() => Time.timeScale == 1f, 100));
+		Assert.False(menu.Screens[9].activeSelf);
+
+		player.HUD.ButtonFunction("Pause");
+		Driver.Run(15);
+		menu.RunFunction("PauseReturn");
+		Assert.False(player.Playing);
+		Assert.Equal(0, PreviewLabs.PlayerPrefs.GetInt(overturns, 0));
 	}
 
 	[Fact]
