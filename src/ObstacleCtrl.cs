@@ -95,9 +95,6 @@ public class ObstacleCtrl : MonoBehaviour {
 	}
 
 	public void ResetCollactable(){
-		if(collectableStart == null){
-			Awake();
-		}
 		for(int i=0;i<CollectableObjects.Length;i++){
 			CollectableObjects[i].SetActive(collectableStart[i]);
 		}

@@ -95,6 +95,8 @@ public class PersuitTriggerControl : MonoBehaviour {
 	/// </summary>
 	public void DealDMG(int from, int dmg, bool secondChance, string anim, float delay){
 		bool bomb = LaserBomb;
+		// The extinguisher's kills are counted by PlayerBeh, not as shots.
+		bool extinguisher = ExtinguisherBomb;
 		ExtinguisherBomb = LaserBomb = false;
 		if(EnemyHP <= 0 || !AllEnemys){
 			return;
@@ -124,7 +126,7 @@ public class PersuitTriggerControl : MonoBehaviour {
 			Player.EnemyMgr.AddLaserBombKill();
 		}else if(secondChance){
 			Player.EnemyMgr.AddSecondChanceKill();
-		}else if(from > 0){
+		}else if(from > 0 && !extinguisher){
 			Player.EnemyMgr.AddKillToLastShoot();
 			Player.EnemyMgr.AddGunKill();
 		}

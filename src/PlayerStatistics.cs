@@ -35,7 +35,7 @@ public class PlayerStatistics : MonoBehaviour
 	// Level logic 1 is the lunch lady, 2 the baseball team; 0 ends a boss.
 	public void SpawnBoss(int logic)
 	{
-		if (logic > 0 && logic < bosses.Length)
+		if (logic > 0)
 			bosses[logic]++;
 	}
 
@@ -51,8 +51,7 @@ public class PlayerStatistics : MonoBehaviour
 
 	public void GunCollected(int gunId)
 	{
-		if (gunId >= 0 && gunId < guns.Length)
-			guns[gunId]++;
+		guns[gunId]++;
 	}
 
 	public void Secound()
@@ -103,7 +102,7 @@ public class PlayerStatistics : MonoBehaviour
 			guns[0], GunLevel(0), guns[3], GunLevel(3), guns[5], GunLevel(5),
 			guns[2], GunLevel(2), guns[1], GunLevel(1), guns[4], GunLevel(4),
 			PlayerPrefs.GetInt(save + "_class", 0), PlayerPrefs.GetInt(save + "_step", 0), hero,
-			PlayerPrefs.GetInt("MovieAdsShowed", 0), AppVersion ?? string.Empty, (int)(Time.time - PlayStartTime),
+			PlayerPrefs.GetInt("MovieAdsShowed", 0), AppVersion, (int)(Time.time - PlayStartTime),
 			MissionComplitedDistance > 0 ? 1 : 0, MissionComplitedDistance);
 
 		sideObstacles = topObstacles = overturned = dropped = turns = secoundChances = 0;

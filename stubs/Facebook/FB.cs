@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace Facebook
 {
-	public enum HttpMethod { GET, POST, DELETE }
+	public enum HttpMethod { GET, POST }
 
 	public delegate void InitDelegate();
 	public delegate void HideUnityDelegate(bool isUnityShown);

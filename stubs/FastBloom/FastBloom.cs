@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class FastBloom : MonoBehaviour
 {
-	public enum Resolution { Low, High }
+	public enum Resolution { High }
 
 	public Shader fastBloomShader;
 	public float threshhold;

@@ -89,7 +89,10 @@ public static class GameServer
 				body = "{" + player + ", \"store\": " + ReadData("store.json") + "}";
 				break;
 			case "collect_daily_reward":
-				body = "{" + player + ", \"collect_daily_reward\": {\"next_reward_in_seconds\": 86400, \"collect_success\": \"1\"}}";
+				// The next reward comes at the store's local_hour.
+				DateTime now = DateTime.Now, next = now.Date.AddHours((int)JsonNode.Parse(ReadData("store.json"))["daily_reward"]["local_hour"]);
+				if (next <= now) next = next.AddDays(1);
+				body = "{" + player + ", \"collect_daily_reward\": {\"next_reward_in_seconds\": " + Math.Ceiling((next - now).TotalSeconds) + ", \"collect_success\": \"1\"}}";
 				break;
 			case "verify_iap_purchase":
 				// Billing is unpaid here: no purchase is ever verified.
@@ -99,7 +102,7 @@ public static class GameServer
 				body = "{\"result\": \"ok\"}";
 				break;
 			case "patcher":
-				body = "{\"patcher\": {\"version\": 1, \"patcher_files\": []}}";
+				body = "{\"patcher\": " + ReadData("patcher.json") + "}";
 				break;
 			case "story_config.yaml":
 				body = ReadData("story_config.yaml");

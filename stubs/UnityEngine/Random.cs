@@ -5,8 +5,6 @@ namespace UnityEngine
 	{
 		static System.Random rng = new System.Random();
 
-		public static int seed { set { rng = new System.Random(value); } }
-
 		public static float value { get { return (float)rng.NextDouble(); } }
 
 		// max exclusive, as in Unity; an empty range gives min

@@ -1,11 +1,5 @@
 // Stand-in for the Unity engine: UnityEngine.Ray.
 namespace UnityEngine
 {
-	public struct Ray
-	{
-		public Vector3 origin;
-		public Vector3 direction;
-
-		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-	}
+	public struct Ray { }
 }

@@ -12,7 +12,7 @@ namespace UnityEngine
 		public Material[] sharedMaterials { get { return mats; } set { mats = value; } }
 		public string sortingLayerName { get; set; } = "Default";
 		public int sortingOrder { get; set; }
-		public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
+		public Bounds bounds { get { return new Bounds(); } }
 	}
 
 	public class MeshRenderer : Renderer { }
@@ -96,7 +96,7 @@ namespace UnityEngine
 		public Color backgroundColor { get; set; }
 		public RenderTexture targetTexture { get; set; }
 
-		public Ray ScreenPointToRay(Vector3 position) { return new Ray(transform.position, transform.forward); }
+		public Ray ScreenPointToRay(Vector3 position) { return new Ray(); }
 		public Vector3 WorldToScreenPoint(Vector3 position) { return Vector3.zero; }
 		public Vector3 ScreenToWorldPoint(Vector3 position) { return transform.position; }
 		public void Render() { }

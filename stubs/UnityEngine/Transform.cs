@@ -80,7 +80,7 @@ namespace UnityEngine
 		{
 			get { return parentValue == null ? localScale : Scale(parentValue.lossyScale, localScale); }
 		}
-		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
+		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 

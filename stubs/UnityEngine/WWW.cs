@@ -19,6 +19,8 @@ namespace UnityEngine
 		{
 			HttpRequestMessage request = new HttpRequestMessage(form == null ? HttpMethod.Get : HttpMethod.Post, url);
 			if (form != null) request.Content = new FormUrlEncodedContent(form.fields);
+			// No pooled connection: a request cut off by a stopped server is not sent again to the next one.
+			request.Headers.ConnectionClose = true;
 			task = Send(request);
 		}
 
@@ -46,7 +48,6 @@ namespace UnityEngine
 		public bool isDone { get { return task.IsCompleted; } }
 		public float progress { get { return isDone ? 1f : 0f; } }
 		public string error { get { return isDone ? failure : null; } }
-		public byte[] bytes { get { return isDone ? body : new byte[0]; } }
 		public string text { get { return isDone ? System.Text.Encoding.UTF8.GetString(body) : ""; } }
 		public AssetBundle assetBundle { get { return isDone && failure == null ? new AssetBundle() : null; } }
 

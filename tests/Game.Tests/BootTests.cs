@@ -22,7 +22,7 @@ public class BootTests
 	}
 
 	// The boot scene: Logo on a camera, with the objects its fields name.
-	static Logo BootScene()
+	internal static Logo BootScene()
 	{
 		GameObject go = new GameObject("Logo");
 		go.AddComponent<Camera>();

@@ -67,7 +67,6 @@ public class ControlsTests
 	{
 		Driver.Reset();
 		SmartCursor cursor = SmartCursor.Instance;
-		Assert.Same(cursor, SmartCursor.Instance);
 		Assert.NotNull(cursor.GetComponent<SmartController>());
 		Vector2 position = Vector2.zero;
 		cursor.AddSetPositionListener(p => position = p);

@@ -210,12 +210,7 @@ public class PlayerDataTests
 	{
 		data.FinishedTutorial();
 
-		GameObject boot = new GameObject("Logo");
-		boot.AddComponent<Camera>();
-		Logo logo = boot.AddComponent<Logo>();
-		logo.NextRun = new GameObject("NextRun");
-		logo.Progress = new GameObject("Progress");
-		logo.Failed = new GameObject("Failed");
+		BootTests.BootScene();
 		Assert.True(Driver.RunUntil(() => Driver.ScenesAsked.Contains("preload"), 10));
 		Assert.Equal(1, PP.GetInt("IngoreMovie", -1));
 	}

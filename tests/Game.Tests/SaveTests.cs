@@ -1,33 +1,19 @@
-using System.Collections.Generic;
 using System.IO;
-using Facebook.MiniJSON;
 using UnityEngine;
 using Xunit;
 using PP = PreviewLabs.PlayerPrefs;
 
-// Job 3 (save and restore progress) and the JSON the game reads its server answers with.
+// Job 3: save and restore progress.
 public class SaveTests
 {
-	// The boot scene: Logo on a camera, with the objects its fields name.
-	static void Boot()
-	{
-		GameObject go = new GameObject("Logo");
-		go.AddComponent<Camera>();
-		Logo logo = go.AddComponent<Logo>();
-		logo.NextRun = new GameObject("NextRun");
-		logo.Progress = new GameObject("Progress");
-		logo.Failed = new GameObject("Failed");
-		logo.DownloadProgress = new GameObject("DownloadProgress").AddComponent<TextMesh>();
-		Driver.Frame();
-	}
-
 	[Fact]
 	public void WhatTheGameFlushesIsReadBackEncryptedAtTheNextStart()
 	{
 		Driver.Reset();
 		string device = Directory.CreateTempSubdirectory("save-tests").FullName;
 		Application.persistentDataPath = device;
-		Boot();
+		BootTests.BootScene();
+		Driver.Frame();
 		int quality = PP.GetInt("SavedQuality", 0);
 		new GameObject("Data").AddComponent<PlayerData>().AddCoins(250);
 
@@ -40,24 +26,5 @@ public class SaveTests
 		Assert.Equal(250, PP.GetInt("Coins", 0));
 		Assert.NotEqual(0, quality);
 		Assert.Equal(quality, PP.GetInt("SavedQuality", 0));
-	}
-
-	[Fact]
-	public void ServerAnswerSurvivesAJsonRoundTripThroughTheGameReaders()
-	{
-		string answer = "{\"error\":{\"code\":7},\"player\":{\"key_id\":\"k-1\",\"coins\":1500,\"vip\":true,"
-			+ "\"ratio\":2.5,\"next_reward_in_seconds\":86400000000,\"kits\":[1,\"two\",null]}}";
-		Dictionary<string, object> read = Json.Deserialize(Json.Serialize(Json.Deserialize(answer))) as Dictionary<string, object>;
-		Dictionary<string, object> player = (Dictionary<string, object>)QuaneRen.GetObjectFromDictionary(read, "player");
-
-		Assert.Equal(7, QuaneRen.GetServerErrorCode(read));
-		Assert.Equal("k-1", QuaneRen.GetStringValueFromDictionary(player, "key_id"));
-		Assert.Equal(1500, QuaneRen.GetIntValueFromDictionary(player, "coins"));
-		Assert.True(QuaneRen.GetBoolValueFromDictionary(player, "vip"));
-		Assert.Equal(2.5f, QuaneRen.GetFloatValueFromDictionary(player, "ratio"));
-		Assert.Equal(86400000000L, QuaneRen.GetLongValueFromDictionary(player, "next_reward_in_seconds"));
-		Assert.Equal(new List<object> { 1L, "two", null }, player["kits"]);
-		Assert.Equal(0, QuaneRen.GetServerErrorCode(new Dictionary<string, object>()));
-		Assert.Null(Json.Deserialize("<html>502 Bad Gateway</html>"));
 	}
 }

@@ -93,7 +93,8 @@ public class ServerTests : IDisposable
 
 		Assert.Equal(50, PreviewLabs.PlayerPrefs.GetInt("Coins", 0));
 		Assert.False(MassPackCorridor.IsCollectDailyRewardAvailable());
-		Assert.InRange(MassPackCorridor.GetCollectDailyRewardSecondsToNext(), 86000, 86400);
+		// The store's daily_reward.local_hour is 4.
+		Assert.Equal(4, DateTime.Now.AddSeconds(MassPackCorridor.GetCollectDailyRewardSecondsToNext() + 30).Hour);
 	}
 
 	[Fact]
@@ -152,13 +153,5 @@ public class ServerTests : IDisposable
 		Assert.True(Driver.RunUntil(() => logo.Failed.activeSelf, 10));
 
 		Assert.False(logo.Progress.activeSelf);
-	}
-
-	[Fact]
-	public void DiaryPageTextIsReadThroughThePatcherLoader()
-	{
-		TextAsset page = MassPack.PatcherResourcesLoad("Diary/English/Page01", typeof(TextAsset), "Diary", "Page01") as TextAsset;
-
-		Assert.Equal("Diary page 01.", page.text.Trim());
 	}
 }

@@ -12,34 +12,15 @@ public class StatisticsTests : IDisposable
 		GameServer.Stop();
 	}
 
-	static T Make<T>() where T : Component
-	{
-		GameObject go = new GameObject(typeof(T).Name);
-		go.SetActive(false);
-		return go.AddComponent<T>();
-	}
-
 	// The runner scene's objects that PlayerStatistics reaches: player, HUD, menu, map, story.
 	static PlayerStatistics Scene()
 	{
 		Driver.Reset();
 		Application.persistentDataPath = Directory.CreateTempSubdirectory("stats").FullName;
-		StoryConfig story = Make<StoryConfig>();
-		story.Story1 = new StoryConfig.Story { HeroNames = new[] { "Logan", "Megan", "SgtWilliams" } };
-		Menu menu = Make<Menu>();
-		menu.MenuMap = Make<MapBeh>();
-		menu.MenuMap.Story = story;
-		menu.HUD = Make<Hud>();
-		menu.HUD.MenuBeh = menu;
-		menu.Player = Make<PlayerBeh>();
-		menu.Player.HUD = menu.HUD;
-		menu.Player.Konfig = Make<Config>();
-		menu.Player.ActivePerk = new bool[6];
-		menu.HUD.Stats = Make<PlayerStatistics>();
-		menu.HUD.Stats.Player = menu.Player;
-		menu.HUD.Stats.AppVersion = "1.0";
+		PlayerStatistics stats = new RunnerScene().Menu().HUD.Stats;
+		stats.AppVersion = "1.0";
 		GameServer.Start();
-		return menu.HUD.Stats;
+		return stats;
 	}
 
 	static GameServer.Request[] Results()
@@ -122,31 +103,16 @@ public class StatisticsTests : IDisposable
 	public void WatchMovieWithNoAdEndsInNoAdsPopup(string function)
 	{
 		Menu menu = Scene().Player.HUD.MenuBeh;
-		menu.enabled = false;
+		menu.LocText.Menu[0].Texts[Menu.POPUP_WINDOW_TEXT_ID_FREE_COINS_NO_ADS_TITLE] = "No ads";
 		menu.gameObject.SetActive(true);
-		menu.RealDeltaTime = 0.05f;
-		menu.SettingsIntro = Make<MenuSettingsIntro>();
-		menu.Player.SFXManager = Make<SoundManager>();
-		menu.Player.SFXManager.Menu = new[] { Make<AudioSource>() };
-		menu.LocText = Make<TextConfig>();
-		menu.LocText.Menu = new[] { new TextConfig.Language { Texts = Enumerable.Range(0, 100).Select(i => "text" + i).ToArray() } };
-		menu.SpecialText = Enumerable.Range(0, 7).Select(i => Make<TextMesh>()).ToArray();
-		menu.SpecialTextLines = Enumerable.Range(0, 3).Select(i => Make<TextLines>()).ToArray();
-		menu.Screens = Enumerable.Range(0, 24).Select(i => new GameObject("Screen" + i)).ToArray();
-		foreach (GameObject screen in menu.Screens)
-		{
-			screen.SetActive(false);
-			AnimateMenu anim = screen.AddComponent<AnimateMenu>();
-			anim.MenuBeh = menu;
-			anim.Popup = true;
-		}
+		Driver.Frame();
 
 		menu.RunFunction(function);
 		Driver.RunUntil(() => menu.Screens[Menu.POPUP_WINDOW_ONE_BUTTON].activeSelf, 100);
 
 		Assert.False(menu.Screens[Menu.POPUP_WINDOW_NO_BUTTONS].activeSelf);
 		Assert.True(menu.Screens[Menu.POPUP_WINDOW_ONE_BUTTON].activeSelf);
-		Assert.Equal("text" + Menu.POPUP_WINDOW_TEXT_ID_FREE_COINS_NO_ADS_TITLE, menu.SpecialText[2].text);
+		Assert.Equal("No ads", menu.SpecialText[2].text);
 		Assert.False(menu.Ads);
 	}
 }
