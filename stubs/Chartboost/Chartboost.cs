@@ -1,5 +1,6 @@
 // Stand-in for the Chartboost SDK (Chartboost, CBLocation, CBImpressionError): no ad is ever found.
 using System;
+using System.Collections;
 using UnityEngine;
 
 namespace ChartboostSDK
@@ -41,15 +42,24 @@ namespace ChartboostSDK
 
 		public static void cacheInterstitial(CBLocation location)
 		{
-			if (didFailToLoadInterstitial != null) didFailToLoadInterstitial(location, CBImpressionError.NO_AD_FOUND);
+			Later(() => { if (didFailToLoadInterstitial != null) didFailToLoadInterstitial(location, CBImpressionError.NO_AD_FOUND); });
 		}
 
 		public static void cacheRewardedVideo(CBLocation location)
 		{
-			if (didFailToLoadRewardedVideo != null) didFailToLoadRewardedVideo(location, CBImpressionError.NO_AD_FOUND);
+			Later(() => { if (didFailToLoadRewardedVideo != null) didFailToLoadRewardedVideo(location, CBImpressionError.NO_AD_FOUND); });
 		}
 
 		public static void showInterstitial(CBLocation location) { cacheInterstitial(location); }
 		public static void showRewardedVideo(CBLocation location) { cacheRewardedVideo(location); }
+
+		// The SDK answers on a later frame, through its object that the game puts in the scene.
+		static void Later(Action answer) { ((Chartboost)FindObjectOfType(typeof(Chartboost))).StartCoroutine(NextFrame(answer)); }
+
+		static IEnumerator NextFrame(Action answer)
+		{
+			yield return null;
+			answer();
+		}
 	}
 }

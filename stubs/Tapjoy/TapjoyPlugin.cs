@@ -1,5 +1,6 @@
 // Stand-in for the Tapjoy plugin (TapjoyPlugin): the connect fails, so there are no offers and no points.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -35,25 +36,34 @@ public class TapjoyPlugin : MonoBehaviour
 
 	public static void RequestTapjoyConnect(string appID, string secretKey, Dictionary<string, object> flags)
 	{
-		if (connectCallFailed != null) connectCallFailed();
+		Later(() => { if (connectCallFailed != null) connectCallFailed(); });
 	}
 
 	public static void ShowOffers()
 	{
-		if (showOffersFailed != null) showOffersFailed();
+		Later(() => { if (showOffersFailed != null) showOffersFailed(); });
 	}
 
 	public static void GetTapPoints()
 	{
-		if (getTapPointsFailed != null) getTapPointsFailed();
+		Later(() => { if (getTapPointsFailed != null) getTapPointsFailed(); });
 	}
 
 	public static void SpendTapPoints(int points)
 	{
-		if (spendTapPointsFailed != null) spendTapPointsFailed();
+		Later(() => { if (spendTapPointsFailed != null) spendTapPointsFailed(); });
 	}
 
 	public static int QueryTapPoints() { return 0; }
 
 	public static void ActionComplete(string actionID) { }
+
+	// The plugin answers on a later frame, through its object that the game puts in the scene.
+	static void Later(Action answer) { ((TapjoyPlugin)FindObjectOfType(typeof(TapjoyPlugin))).StartCoroutine(NextFrame(answer)); }
+
+	static IEnumerator NextFrame(Action answer)
+	{
+		yield return null;
+		answer();
+	}
 }

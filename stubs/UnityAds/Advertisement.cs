@@ -1,4 +1,4 @@
-// Stand-in for Unity Ads (UnityEngine.Advertisements): not supported here, never an ad ready.
+// Stand-in for Unity Ads (UnityEngine.Advertisements): supported, but never an ad ready.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -14,7 +14,7 @@ namespace UnityEngine.Advertisements
 	public static class Advertisement
 	{
 		public static bool allowPrecache;
-		public static bool isSupported { get { return false; } }
+		public static bool isSupported { get { return true; } }
 		public static bool isShowing { get { return false; } }
 
 		public static void Initialize(string appId, bool testMode) { }

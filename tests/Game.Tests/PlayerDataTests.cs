@@ -17,7 +17,7 @@ public class PlayerDataTests
 	public PlayerDataTests()
 	{
 		Driver.Reset();
-		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "playerdata-" + Guid.NewGuid());
+		Application.persistentDataPath = Directory.CreateTempSubdirectory("playerdata").FullName;
 		menu = scene.Get<Menu>();
 		data = scene.Get<PlayerData>();
 		konfig = scene.Get<Config>();
@@ -158,7 +158,7 @@ public class PlayerDataTests
 	public void TutorialEndKeepsAPlannedEvent1AndReportsTheEngagementWithoutADevice()
 	{
 		// MP (analytics, Crashlytics) and MPC up, as preload starts them; the engagement action goes
-		// through MPC to MP, where no Tapjoy answers.
+		// through MPC and MP to Tapjoy, which answers nothing.
 		MassPackCorridor.Initialization();
 		PP.SetInt("Event1NextTime", 1234);
 		menu.PlayerFinishedTutorial();

@@ -14,22 +14,37 @@ public class ServicesTests
 		Application.persistentDataPath = Directory.CreateTempSubdirectory("services-tests").FullName;
 	}
 
-	[Fact]
-	public void LeaderboardsAndAchievementsAnswerWithTheirErrorAndNothingShows()
+	[Theory]
+	[InlineData("Gamecenter")]
+	[InlineData("GamecenterLeaderboards")]
+	public void ScoreButtonsOpenTheGooglePlayErrorPopup(string function)
 	{
-		int errors = 0;
-		bool shown = false;
-		MassPack.GameCenterShowAchievements(() => shown = true, code => errors++);
-		MassPack.GameCenterShowLeaderboards(id => shown = true, code => errors++);
-		MassPack.GameCenterReportLeaderboardScore("best", 1200, (id, score) => shown = true, code => errors++);
+		Menu menu = new RunnerScene().Menu();
+		menu.LocText.Menu[0].Texts[Menu.POPUP_WINDOW_TEXT_ID_GAME_CENTER_ERROR_DESCRIPTION] = "Sign in to $score_platform$";
+		menu.LocText.Menu[0].Texts[107] = "Google Play";
 
-		Assert.Equal(3, errors);
-		Assert.False(shown);
+		menu.RunFunction(function);
+
+		Assert.True(menu.Screens[Menu.POPUP_WINDOW_ONE_BUTTON].activeSelf);
+		Assert.Equal("Sign in to Google Play", menu.SpecialTextLines[1].String);
 	}
 
 	[Fact]
-	public void FacebookLoginFailsAndTheScoreListOffersTheLoginButton()
+	public void ScoresAndAchievementsAreNotReportedWithoutGooglePlay()
 	{
+		List<int> errors = new List<int>();
+		bool reported = false;
+		MassPack.GameCenterReportLeaderboardScore(MassPackCorridor.LEADERBOARD_BEST_SCORE, 1200, (id, score) => reported = true, errors.Add);
+		MassPack.GameCenterReportAchievementProgress(MassPackCorridor.ACHIEVEMENT_FRESH_MEAT, 100.0, (id, progress) => reported = true, errors.Add);
+
+		Assert.Equal(new[] { -1, -1 }, errors);
+		Assert.False(reported);
+	}
+
+	[Fact]
+	public void FacebookLoginFailsAndLogoutRefreshesTheScoreListButtons()
+	{
+		Menu menu = new RunnerScene().Menu();
 		GameObject listObject = new GameObject("FacebookScores");
 		listObject.SetActive(false);
 		FacebookScoreScrollList list = listObject.AddComponent<FacebookScoreScrollList>();
@@ -38,16 +53,15 @@ public class ServicesTests
 		list.HudCamera = new GameObject("HudCamera").AddComponent<Camera>();
 		listObject.SetActive(true);
 
-		bool loggedIn = false;
-		int? error = null;
-		MassPack.FacebookLogin(() => loggedIn = true, code => error = code);
-
-		Assert.False(loggedIn);
-		Assert.NotNull(error);
-		Assert.False(MassPack.isFacebookLoggedIn());
-		Assert.Equal("", MassPack.GetFacebookUserId());
+		list.facebookLoginButton_.SetActive(false);
+		menu.RunFunction("FacebookLogin");
 		Assert.True(list.facebookLoginButton_.activeSelf);
 		Assert.False(list.facebookInviteButton_.activeSelf);
+		Assert.False(MassPack.isFacebookLoggedIn());
+
+		list.facebookLoginButton_.SetActive(false);
+		menu.RunFunction("FacebookLogout");
+		Assert.True(list.facebookLoginButton_.activeSelf);
 	}
 
 	[Fact]

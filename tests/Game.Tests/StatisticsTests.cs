@@ -103,6 +103,9 @@ public class StatisticsTests : IDisposable
 	public void WatchMovieWithNoAdEndsInNoAdsPopup(string function)
 	{
 		Menu menu = Scene().Player.HUD.MenuBeh;
+		// The store's ad order, as it answers it: Unity Ads, then Chartboost; no ad is ready, nor on Tapjoy.
+		PlayerPrefs.SetString("mass_pack_corridor_store", "{\"store\":{\"watch_movie\":{\"rations\":15,\"ad\":[{\"name\":\"UnityAds\",\"position\":0},{\"name\":\"Chartboost\",\"position\":1}]}}}");
+		MassPackCorridor.Initialization();
 		menu.LocText.Menu[0].Texts[Menu.POPUP_WINDOW_TEXT_ID_FREE_COINS_NO_ADS_TITLE] = "No ads";
 		menu.gameObject.SetActive(true);
 		Driver.Frame();
@@ -114,5 +117,20 @@ public class StatisticsTests : IDisposable
 		Assert.True(menu.Screens[Menu.POPUP_WINDOW_ONE_BUTTON].activeSelf);
 		Assert.Equal("No ads", menu.SpecialText[2].text);
 		Assert.False(menu.Ads);
+	}
+
+	[Fact]
+	public void FreeCoinsMenuOffersTapjoy()
+	{
+		Driver.Reset();
+		GameObject tapjoy = new GameObject("Tapjoy");
+		tapjoy.SetActive(false);
+		GameObject freeCoins = new GameObject("FreeCoins");
+		freeCoins.SetActive(false);
+		freeCoins.AddComponent<GenerateFreeCoinsMenu>().tapjoyFreeCoins_ = tapjoy;
+
+		freeCoins.SetActive(true);
+
+		Assert.True(tapjoy.activeSelf);
 	}
 }
