@@ -71,6 +71,7 @@ namespace UnityEngine
 			ScenesAsked.Clear();
 			Time.Restart();
 			PlayerPrefs.DeleteAll();
+			Input.Clear();
 			Resources.Prefabs.Clear();
 		}
 

@@ -63,14 +63,51 @@ public class ControlsTests
 	}
 
 	[Fact]
-	public void CursorSingletonStartsCentredWithItsController()
+	public void GamepadSpaceClicksOnlyWhileCursorShownAndEnterAlways()
 	{
 		Driver.Reset();
 		SmartCursor cursor = SmartCursor.Instance;
-		Assert.NotNull(cursor.GetComponent<SmartController>());
-		Vector2 position = Vector2.zero;
-		cursor.AddSetPositionListener(p => position = p);
-		SmartCursor.Reset();
-		Assert.Equal(new Vector2(0.5f, 0.5f), position);
+		int pressed = 0, holding = 0, released = 0, enter = 0;
+		cursor.AddPressedListener(() => pressed++);
+		cursor.AddHoldingListener(() => holding++);
+		cursor.AddReleasedListener(() => released++);
+		cursor.AddEnterPressedListener(() => enter++);
+		Input.SetKey(KeyCode.JoystickButton14, true);
+		Input.SetKey(KeyCode.Return, true);
+		Driver.Frame();
+		Assert.Equal(0, pressed + holding);
+		Assert.Equal(1, enter);
+		Input.SetKey(KeyCode.JoystickButton14, false);
+		Driver.Frame();
+		cursor.ShowCursor();
+		Input.SetKey(KeyCode.JoystickButton14, true);
+		Driver.Run(3);
+		Input.SetKey(KeyCode.JoystickButton14, false);
+		Driver.Run(2);
+		Assert.Equal(1, pressed);
+		Assert.Equal(3, holding);
+		Assert.Equal(1, released);
+		Assert.Equal(1, enter);
+	}
+
+	// With the cursor shown a drag steps it by a unit direction once the moves pass the dead zone.
+	[Fact]
+	public void DragStepsShownCursorOncePastDeadZone()
+	{
+		Driver.Reset();
+		SmartCursor cursor = SmartCursor.Instance;
+		cursor.ShowCursor();
+		Vector2 step = Vector2.zero;
+		cursor.AddSetPositionListener(p => step = p);
+		foreach ((TouchPhase phase, float x) in new[] { (TouchPhase.Began, 640f), (TouchPhase.Moved, 676f) })
+		{
+			Input.touches = new[] { new Touch { phase = phase, position = new Vector2(x, 360) } };
+			Driver.Frame();
+		}
+		Assert.Equal(Vector2.zero, step);
+		Input.touches = new[] { new Touch { phase = TouchPhase.Moved, position = new Vector2(712, 360) } };
+		Driver.Frame();
+		Assert.Equal(1f, step.x, 4);
+		Assert.Equal(0f, step.y, 4);
 	}
 }

@@ -242,9 +242,15 @@ public class RunTests
 	{
 		StartRun();
 		ObstacleCtrl o = player.CurrentObstacle = LeftObstacle();
-		player.HUD.SwipeLeft();
+		// A touch beginning on the touchpad claims finger 0 (set here: the stand-in's raycasts hit nothing);
+		// its drag of over 25 px goes through Hud.TouchControler as a swipe.
+		player.HUD.HudFingerID = 0;
+		player.HUD.GUIID = 0;
+		Input.touches = new[] { new Touch { phase = TouchPhase.Moved, position = new Vector2(60, 0), deltaPosition = new Vector2(60, 0) } };
+		Driver.Frame();
 		Assert.True(o.Used);
 		Assert.True(o.Obstacles[0].EnemyTrigger.activeSelf);
+		Assert.Equal(-1, player.HUD.HudFingerID);
 
 		PersuitTriggerControl chaser = player.Persuits[0].PersuitBeh;
 		player.Persuits[0].persuitClose = 0.6f;
