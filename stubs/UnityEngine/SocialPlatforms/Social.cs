@@ -24,7 +24,7 @@ namespace UnityEngine.SocialPlatforms
 		void ShowLeaderboardUI();
 	}
 
-	class Local : ISocialPlatform, ILocalUser
+	public class Local : ISocialPlatform, ILocalUser
 	{
 		public ILocalUser localUser { get { return this; } }
 		public string userName { get { return ""; } }
