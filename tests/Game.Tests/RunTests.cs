@@ -55,7 +55,8 @@ public class RunTests
 		player.Gun = Make<powerupRenderers>("gun");
 		player.ShootGun = Make<powerupRenderers>("shotgun");
 		player.SMG = Make<powerupRenderers>("smg");
-		foreach (powerupRenderers g in new[] { player.Gun, player.ShootGun, player.SMG }) g.gameObject.AddComponent<ThrowGun>();
+		player.BasketballBat = Make<powerupRenderers>("bat").gameObject;
+		foreach (powerupRenderers g in new[] { player.Gun, player.ShootGun, player.SMG, player.BasketballBat.GetComponent<powerupRenderers>() }) g.gameObject.AddComponent<ThrowGun>();
 		foreach (AudioSource a in player.SFXManager.ZombieeVoiceSource) Fill(a.gameObject.AddComponent<UpdateSourceVolume>(), 0);
 		// Engine parts that sit beside the scripts on their objects.
 		Hud hud = player.HUD;
@@ -76,7 +77,7 @@ public class RunTests
 		hud.MenuBeh.Screens = new GameObject[24];
 		for (int i = 0; i < 24; i++)
 		{
-			hud.MenuBeh.Screens[i] = Child("screen" + i);
+			hud.MenuBeh.Screens[i] = i == 0 ? Get<SecoundChanceMenu>().gameObject : Child("screen" + i);
 			hud.MenuBeh.Screens[i].AddComponent<AnimateMenu>().MenuBeh = hud.MenuBeh;
 		}
 		string[] texts = new string[200];
@@ -281,7 +282,7 @@ public class RunTests
 	}
 
 	[Fact]
-	public void CaughtPlayerDiesAndGetsSecondChanceScreen()
+	public void CaughtPlayerPaysForSecondChanceAndRunGoesOn()
 	{
 		StartRun();
 		Driver.Run(2);
@@ -292,6 +293,21 @@ public class RunTests
 		Assert.True(player.Catched);
 		Assert.All(player.Persuits, p => Assert.True(p.PersuitBeh.KillPlayer));
 		Assert.Equal(0, player.HUD.MenuBeh.LastMenuId);
+
+		// Paid with rations, the screen's bat flight gives the second chance; the hero's recovery
+		// clip reaching its event lets the run go on.
+		player.Data.AddCoins((int)player.Konfig.SecondChancePrices.x);
+		player.HUD.MenuBeh.RunFunction("SecoundChanceAnim");
+		Assert.Equal(1, PreviewLabs.PlayerPrefs.GetInt("SecondChanceCount", 0));
+		Assert.True(Driver.RunUntil(() => player.SeccoundChance, 200));
+		Driver.Run(100);
+		Assert.True(player.SeccoundChance);
+		player.HeroAnimEvent.SendMessage("StartSecond", null);
+		Assert.True(Driver.RunUntil(() => !player.SeccoundChance, 300));
+		float distance = player.RunnedDistance;
+		Driver.Run(30);
+		Assert.True(player.Playing);
+		Assert.True(player.RunnedDistance > distance);
 	}
 
 	[Fact]
