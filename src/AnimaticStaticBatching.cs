@@ -63,5 +63,6 @@ public class AnimaticStaticBatching : MonoBehaviour
     public void RestartAnims()
     {
         this.animation.Stop();
+        this.animation.Play();
     }
 }
