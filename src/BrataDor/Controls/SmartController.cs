@@ -332,7 +332,7 @@ namespace BrataDor.Controls{
 						swipeEnded_ = true;
 						EventSwipe (swipeSpeedAverage_);
 					}
-					EventEndMove (lastTouchPosition_, firstTouchPosition_, startTouchTimer_-Time.time);
+					EventEndMove (lastTouchPosition_, firstTouchPosition_, Time.time-startTouchTimer_);
 				}
 			}
 		}
@@ -406,7 +406,7 @@ namespace BrataDor.Controls{
 								swipeEnded_ = true;
 								EventSwipe (swipeSpeedAverage_);
 							}
-							EventEndMove (lastTouchPosition_, firstTouchPosition_, startTouchTimer_-Time.time);
+							EventEndMove (lastTouchPosition_, firstTouchPosition_, Time.time-startTouchTimer_);
 							break;
 						}
 					}
