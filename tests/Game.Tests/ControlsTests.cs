@@ -90,13 +90,15 @@ public class ControlsTests
 		Assert.Equal(1, enter);
 	}
 
-	// With the cursor shown a drag steps it by a unit direction once the moves pass the dead zone.
+	// With the cursor shown a drag moves it from the centre by the drag once the moves pass the
+	// dead zone.
 	[Fact]
 	public void DragStepsShownCursorOncePastDeadZone()
 	{
 		Driver.Reset();
 		SmartCursor cursor = SmartCursor.Instance;
 		cursor.ShowCursor();
+		SmartCursor.Reset();
 		Vector2 step = Vector2.zero;
 		cursor.AddSetPositionListener(p => step = p);
 		foreach ((TouchPhase phase, float x) in new[] { (TouchPhase.Began, 640f), (TouchPhase.Moved, 676f) })
@@ -107,7 +109,7 @@ public class ControlsTests
 		Assert.Equal(Vector2.zero, step);
 		Input.touches = new[] { new Touch { phase = TouchPhase.Moved, position = new Vector2(712, 360) } };
 		Driver.Frame();
-		Assert.Equal(1f, step.x, 4);
-		Assert.Equal(0f, step.y, 4);
+		Assert.Equal(0.5f + 72f / Screen.height * cursor.GetComponent<SmartController>().screenProportionDiv, step.x, 4);
+		Assert.Equal(0.5f, step.y, 4);
 	}
 }

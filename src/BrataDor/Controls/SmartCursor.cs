@@ -211,9 +211,10 @@ public class SmartCursor : Singleton<SmartCursor> {
 		tempMove.x *= smartController.screenProportionDiv;
 		analogPosition += tempMove;
 		if(analogPosition.sqrMagnitude > ANALOG_RADIUS2) {
-			// Only the normalized direction goes out, a unit vector, not the accumulated distance;
-			// the accumulator is then cleared so the next step starts again.
-			EventSetPosition(analogPosition.normalized);
+			// The accumulated distance moves the cursor from its current position; the accumulator
+			// is then cleared so the next step starts again.
+			position += analogPosition;
+			EventSetPosition(position);
 			_ResetAnalog();
 		}
 	}
