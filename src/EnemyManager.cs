@@ -481,11 +481,11 @@ public class EnemyManager : MonoBehaviour {
 				return (int) dist;
 			}
 			
-			if(dist - Player.RunnedDistance*2 >= NeedDistance && kills <= MaxKills){
+			if(Player.RunnedDistance*2 - dist >= NeedDistance && kills <= MaxKills){
 				return (int) NeedDistance;
 			}
 			
-			if(dist - Player.RunnedDistance*2 >= NeedDistance && kills > MaxKills){
+			if(Player.RunnedDistance*2 - dist >= NeedDistance && kills > MaxKills){
 				return (int) dist;
 			}
 		}
