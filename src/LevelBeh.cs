@@ -1321,7 +1321,7 @@ public class LevelBeh : MonoBehaviour {
 						// lengths of finished ones, and the chance is interpolated within the
 						// first unfinished window.
 						ChanceForCoin = (int)Mathf.Lerp(this.Konfig.Event1CollectableConfig[i].ChanceBegin, this.Konfig.Event1CollectableConfig[i].ChanceEnd, (this.Player.RunnedDistance-tempDis)/this.Konfig.Event1CollectableConfig[i].Length);
-						if(this.Player.RunnedDistance-tempDis > this.Konfig.Event1CollectableConfig[i].Length-this.Konfig.Event1CollectableConfig[i-1].Length){
+						if(this.Player.RunnedDistance-tempDis > this.Konfig.Event1CollectableConfig[i].Length-(i>0 ? this.Konfig.Event1CollectableConfig[i-1].Length : 0)){
 							this.Konfig.Event1CollectableConfig[i].Done = true;
 						}
 						break;
@@ -1429,7 +1429,7 @@ public class LevelBeh : MonoBehaviour {
 					if(!this.Konfig.CollectableConfig[i].Done){
 						lastConfigId = i;
 						ChanceForCoin = (int)Mathf.Lerp(this.Konfig.CollectableConfig[i].ChanceBegin, this.Konfig.CollectableConfig[i].ChanceEnd, (this.Player.RunnedDistance-tempDis)/this.Konfig.CollectableConfig[i].Length);
-						if(this.Player.RunnedDistance-tempDis > this.Konfig.CollectableConfig[i].Length-this.Konfig.CollectableConfig[i-1].Length){
+						if(this.Player.RunnedDistance-tempDis > this.Konfig.CollectableConfig[i].Length-(i>0 ? this.Konfig.CollectableConfig[i-1].Length : 0)){
 							this.Konfig.CollectableConfig[i].Done = true;
 						}
 						break;

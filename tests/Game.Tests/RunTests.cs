@@ -238,6 +238,16 @@ public class RunTests
 		Assert.Contains(level.LastUsedObstacles, o => o && o.transform.position.z > z);
 	}
 
+	// The first window of the collectable table is rolled like the later ones: a sure chance lays rations ahead.
+	[Fact]
+	public void RationsAreLaidInTheFirstCollectableWindow()
+	{
+		player.Konfig.CollectableConfig = new[] { new Config.CollectableConf { ChanceBegin = 100, ChanceEnd = 100, Length = 10000 } };
+		StartRun();
+		Assert.True(Driver.RunUntil(() => player.Level.LastUsedCollectable, 600));
+		Assert.True(player.Level.LastUsedCollectable.transform.position.z > player.transform.position.z);
+	}
+
 	[Fact]
 	public void SwipePassesObstacleAndLaysTrapThatTripsChaser()
 	{
