@@ -306,6 +306,8 @@ public class MassPack : Singleton<MassPack>
 		switch (massPackConfig_.buildPlatform_)
 		{
 			case MassPackConfig.BuildPlatform.IPHONE:
+				deviceData_.platform_ = DEVICE_PLATFORM_IOS;
+				break;
 			case MassPackConfig.BuildPlatform.ANDROID:
 				deviceData_.platform_ = DEVICE_PLATFORM_ANDROID;
 				AndroidPushNotification.NotificationServices.IsGooglePlayAvailable();
