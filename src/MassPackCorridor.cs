@@ -2031,7 +2031,7 @@ public class MassPackCorridor : Singleton<MassPackCorridor>
 				_config.InAppsCoins[_index].Value              = _storeRationPack.rations_;
 
 				string _price = string.Empty;
-				MassPack.MassPackIAPProduct _massPackIAPProduct = MassPack.GetIAPProduct(_massPackRationPackType);
+				MassPack.MassPackIAPProduct _massPackIAPProduct = MassPack.GetIAPProduct(_storeRationPack.iapId_);
 				if(_massPackIAPProduct!=null && !string.IsNullOrEmpty(_massPackIAPProduct.price_))
 				{
 					_price = _massPackIAPProduct.price_;
