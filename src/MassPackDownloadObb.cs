@@ -81,12 +81,16 @@ public class MassPackDownloadObb : MonoBehaviour {
 	 * it only starts the next game after the OBB is copied to the proper business
 	 */ 
 	protected IEnumerator LoadNextSceneAfterObb(){
-		// Runs once after a short delay. If the file is still missing, a fetch starts again but
-		// this coroutine is not rescheduled, so no scene loads from here.
+		// Runs once after a short delay. If the file is still missing, a fetch starts again and
+		// this coroutine is rescheduled, so the next scene loads once the file is present.
 		yield return new WaitForSeconds(0.5f);   
 		string mainPath = GooglePlayDownloader.GetMainOBBPath (expPath);
 		if (mainPath == null) {
-			StartObbDownload ();	
+			if (StartObbDownload ()) {
+				StartCoroutine(LoadNextSceneAfterObb());
+			} else {
+				StartNextScene ();
+			}
 		} else {
 			StartNextScene ();
 		}
