@@ -43,6 +43,7 @@ public class MenuButton : MonoBehaviour
 		// buttons never start it.
 		if (InvokeFunc.Length > 0 && !HudButton)
 		{
+			MENU.CancelInvoke(InvokeFunc);
 			MENU.InvokeRepeating(InvokeFunc, 0.0f, 0.02f);
 		}
 	}
