@@ -181,9 +181,9 @@ public class MusicManager : MonoBehaviour
 	
 	public void UpdateVolume(float TempVol = 1)
 	{
-		// The Sound setting is left out here. With Music 1, IngameVolume 0.7 and TempVol 0.5 the
-		// result is 0.35.
-		vol = PreviewLabs.PlayerPrefs.GetFloat("Music", 1) * IngameVolume * TempVol;
+		// The Sound setting is applied here as in Start. With Music 1, Sound 1, IngameVolume 0.7
+		// and TempVol 0.5 the result is 0.35.
+		vol = PreviewLabs.PlayerPrefs.GetFloat("Music", 1) * PreviewLabs.PlayerPrefs.GetInt("Sound", 1) * IngameVolume * TempVol;
 		
 		if (LastMusic) 
 			LastMusic.volume = vol;
