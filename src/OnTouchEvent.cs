@@ -73,7 +73,7 @@ public class OnTouchEvent : MonoBehaviour
 				if (Physics.Raycast(ray, out hit, 100.0f))
 				{
 					// The action fires only when the touch ends over the same button it began on.
-					if (LastButt == hit.collider.gameObject.GetComponent<MenuButton>())
+					if (LastButt && LastButt == hit.collider.gameObject.GetComponent<MenuButton>())
 					{
 						LastButt.OnTouchUp(true);
 					}
