@@ -70,6 +70,7 @@ public class Pagination : MonoBehaviour {
 		{
 			page.transform.localScale = Vector3.one * 0.75f;
 			page.color = Normal;
+			page.collider.enabled = true;
 		}
 		Pages[Page].transform.localScale = Vector3.one * 1.3f;
 		Pages[Page].color = Selected;
