@@ -269,14 +269,17 @@ public partial class PlayerBeh : MonoBehaviour
             }
         }
         // Reached for the boss case and for a single targeted pursuer. With the boss active and ID
-        // left at -1, a trap or gun hit would index Persuits[-1]; callers that pass gun=true
+        // left at -1, a trap or gun hit only clears WaitForTrap; callers that pass gun=true
         // always give a target ID. Without a trap or gun the slowdown is deferred by raising
         // WaitForTrap instead of applied.
         if (inTrap || gun)
         {
             WaitForTrap = false;
-            Persuits[ID].persuitClose -= procent;
-            Persuits[ID].persuitClose = Mathf.Clamp(Persuits[ID].persuitClose, MaxFarOverDistance, 1f);
+            if (ID >= 0)
+            {
+                Persuits[ID].persuitClose -= procent;
+                Persuits[ID].persuitClose = Mathf.Clamp(Persuits[ID].persuitClose, MaxFarOverDistance, 1f);
+            }
         }
         else
             WaitForTrap = true;
