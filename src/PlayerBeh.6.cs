@@ -418,6 +418,14 @@ public partial class PlayerBeh : MonoBehaviour
                     OnObstacleExit();
                 }
                 break;
+
+            case "DiaryCollectable":
+                CanGetDiary = false;
+                if (CurrentObstacle == other.gameObject.GetComponent<ObstacleCtrl>())
+                {
+                    OnObstacleExit();
+                }
+                break;
         }
 
         // This runs after any exit, whatever the tag. The turn tutorial panel is shown once the
@@ -795,12 +803,12 @@ public partial class PlayerBeh : MonoBehaviour
                         HUD.InputFinishEvent();
                         ReactionAutoPlayTimer = ReactionTime;
                     }
-                    else if (HaveShootGun && !BossBeh.BaseballTeam || (HaveGun && BossBeh.BaseballTeam && persuitClose > 0.65f))
+                    else if (HaveShootGun && !BossBeh.BaseballTeam || (HaveShootGun && BossBeh.BaseballTeam && persuitClose > 0.65f))
                     {
                         HUD.InputFinishEvent();
                         ReactionAutoPlayTimer = ReactionTime;
                     }
-                    else if (HaveSMG && !BossBeh.BaseballTeam || (HaveGun && BossBeh.BaseballTeam && persuitClose > 0.65f))
+                    else if (HaveSMG && !BossBeh.BaseballTeam || (HaveSMG && BossBeh.BaseballTeam && persuitClose > 0.65f))
                     {
                         HUD.InputFinishEvent();
                         ReactionAutoPlayTimer = ReactionTime * 0.2f;
