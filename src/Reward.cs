@@ -75,6 +75,9 @@ public class Reward : MonoBehaviour {
 	
 	public void ShowRevardPage(int numer, int numer2 = 0)
 	{
+		RationsText.gameObject.SetActive(false);
+		Desc.gameObject.SetActive(true);
+		
 		gameObject.SetActive(true);
 		Active = true;
 		Lerp = 0;
@@ -93,6 +96,9 @@ public class Reward : MonoBehaviour {
 	
 	public void ShowRevardBoss(int numer, int coins, Sprite icons)
 	{
+		RationsText.gameObject.SetActive(true);
+		Desc.gameObject.SetActive(false);
+		
 		gameObject.SetActive(true);
 		Active = true;
 		Lerp = 0;
@@ -112,6 +118,7 @@ public class Reward : MonoBehaviour {
 		BG.color = new Color(1, 1, 1, 0);
 		Popup.localPosition = Vector3.up * -7;
 		Quaked = true;
+		RevardClaimed = true;
 	}
 	
 	public void Skip()
