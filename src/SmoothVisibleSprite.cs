@@ -49,6 +49,7 @@ public class SmoothVisibleSprite : MonoBehaviour {
 
     public void On()
     {
+        DisableInNextFrame = false;
         Active = true;
     }
     public void Off()
