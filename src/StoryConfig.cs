@@ -477,6 +477,7 @@ public class StoryConfig : MonoBehaviour
 			}
 			else
 			{
+				paramater -= PlayerPrefs.GetInt(GameSave + Story1.HeroNames[hero] + "_LunchLadyInOneWithoutSecondChance",0);
 				paramter2 -= PlayerPrefs.GetInt(GameSave + Story1.HeroNames[hero] + "_ShootsLunchInOne",0);
 			}
 			break;
@@ -903,7 +904,7 @@ public class StoryConfig : MonoBehaviour
 		case MissionType.FinishTutorial:
 			// The tutorial reads as complete once it has been finished at least once. Otherwise
 			// each recorded tutorial flag adds one, TutorialTurn adds its own count, and the value
-			// is (8 - count) / 8. For example, three flags give 5/8 = 0.625.
+			// is count / 8. For example, three flags give 3/8 = 0.375.
 			if (PlayerPrefs.GetInt("TutorialFinishedTimes",0) > 0)
 			{
 				procent = 1;
@@ -918,7 +919,6 @@ public class StoryConfig : MonoBehaviour
 				if (PlayerPrefs.GetInt("TutorialShoot",0) > 0){procent ++;}
 				if (PlayerPrefs.GetInt("TutorialTurn",0) > 0){procent += PlayerPrefs.GetInt("TutorialTurn",0);}
 
-				procent = 8-procent;
 				procent /=8f;
 			}
 			break;
@@ -1627,6 +1627,7 @@ public class StoryConfig : MonoBehaviour
 				Player.HUD.Summary.StandardAdvance=true;
 				Player.HUD.Summary.RevardRations=false;
 
+				MissNotyShown = false;
 				Data.FinishGameEvent1();
 				return true;
 			}

@@ -152,6 +152,19 @@ public class SummaryTests : IDisposable
 		Assert.Equal(0, PP.GetInt("Story1_Logan_class", -1));
 	}
 
+	// The tutorial mission's bar fills with the tutorial steps done and is full once the tutorial is finished.
+	[Fact]
+	public void TutorialMissionFillsWithTheTutorialStepsDone()
+	{
+		story.Story1.Klasy[0].Steps[0].Misje[0].Kind = StoryConfig.MissionType.FinishTutorial;
+		Assert.Equal(0f, story.GetMissionProcent(0, 0, 0));
+		PP.SetInt("TutorialLeft", 1);
+		PP.SetInt("TutorialRight", 1);
+		Assert.Equal(0.25f, story.GetMissionProcent(0, 0, 0));
+		PP.SetInt("TutorialFinishedTimes", 1);
+		Assert.Equal(1f, story.GetMissionProcent(0, 0, 0));
+	}
+
 	[Fact]
 	public void TotalMissionAddsUpOverRuns()
 	{
