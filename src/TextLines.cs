@@ -75,7 +75,7 @@ public class TextLines : MonoBehaviour {
 					FullId+=1;
 					PerArrayList.Add(string.Empty);
 				}
-			} else if((PerArrayList[FullId] + " " + SplitedWords[i]).Length <= TempMaxChar) {
+			} else if(PerArrayList[FullId].Length == 0 || (PerArrayList[FullId] + " " + SplitedWords[i]).Length <= TempMaxChar) {
 				PerArrayList[FullId] += " " + SplitedWords[i];
 			} else {
 				FullId+=1;
@@ -83,8 +83,8 @@ public class TextLines : MonoBehaviour {
 				PerArrayList[FullId] += " " + SplitedWords[i];
 			}
 		}
-		// When the first line is empty nothing is written and the text stays cleared.
-		if(PerArrayList[0].Length > 0) {
+		// When no line holds anything nothing is written and the text stays cleared.
+		if(PerArrayList[0].Length > 0 || FullId > 0) {
 			for(int i=0; i<PerArrayList.Count; i++) {
 				if(PerArrayList[i].Length == 0) {
 					Tex.text += "\n";

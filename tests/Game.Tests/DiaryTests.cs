@@ -53,4 +53,19 @@ public class DiaryTests
 		menu.RunFunction("DiaryClose");
 		Assert.False(locker.LastList[1].New.activeSelf);
 	}
+
+	// A page's text wraps at its line length, and a first word longer than the line still shows.
+	[Fact]
+	public void PageTextWrapsAndKeepsAFirstWordLongerThanTheLine()
+	{
+		Driver.Reset();
+		GameObject text = new GameObject("text");
+		text.SetActive(false);
+		text.AddComponent<TextMesh>();
+		TextLines lines = text.AddComponent<TextLines>();
+		lines.MaxChar = 8;
+		lines.String = "Wednesday, we ran";
+		text.SetActive(true);
+		Assert.Equal("Wednesday,\nwe ran", text.GetComponent<TextMesh>().text);
+	}
 }
