@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Jobs 1 (boot: Logo) and 2 (preload: Preload), from Start through the driver to the scene asked for.
+// Boot (Logo) and preload (Preload), from Start through the driver to the scene asked for.
 public class BootTests
 {
 	static GameObject Child(GameObject parent, string name)

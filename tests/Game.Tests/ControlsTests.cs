@@ -4,7 +4,7 @@ using BrataDor.Controls;
 using UnityEngine;
 using Xunit;
 
-// Jobs 28 (OBB check), 29 (test mode) and 30 (gamepad cursor).
+// The OBB check, the test mode and the gamepad cursor.
 public class ControlsTests
 {
 	[Fact]

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using PP = PreviewLabs.PlayerPrefs;
 
-// Job 23: diary pages collected in runs, read in the locker.
+// Diary pages collected in runs, read in the locker.
 public class DiaryTests
 {
 	[Fact]

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using PP = PreviewLabs.PlayerPrefs;
 
-// Jobs 9 (second chance), 12 (perks), 13 (gun upgrade), 22 and 25 (the tutorial's end, Event1), through
+// Second chance, perks, gun upgrade, the tutorial's end and Event1, through
 // PlayerData as Menu, PlayerBeh, StoryConfig and Logo reach it.
 public class PlayerDataTests
 {

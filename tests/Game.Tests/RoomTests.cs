@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using PP = PreviewLabs.PlayerPrefs;
 
-// Job 24: the characters room, built by Hud.GenerateRoom from the prefabs of the class, heroes,
+// The characters room, built by Hud.GenerateRoom from the prefabs of the class, heroes,
 // voices and skins.
 public class RoomTests
 {

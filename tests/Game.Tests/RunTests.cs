@@ -5,7 +5,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// The run (JOBS.md #7-#10) on a runner scene made here: every public component, GameObject and
+// The run on a runner scene made here: every public component, GameObject and
 // Transform field the scene would fill gets a plain object, shared by type so the pieces see each
 // other (Player.HUD.Player is the same PlayerBeh), but for what the scene holds several of (chasers,
 // enemies, guns).

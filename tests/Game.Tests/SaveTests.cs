@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using PP = PreviewLabs.PlayerPrefs;
 
-// Job 3: save and restore progress; the server answers the game reads back.
+// Save and restore progress; the server answers the game reads back.
 public class SaveTests
 {
 	[Fact]

@@ -5,7 +5,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 18 (leaderboards and achievements), 19 (Facebook) and 21 (notifications) on a device without these services.
+// Leaderboards and achievements, Facebook and notifications on a device without these services.
 public class ServicesTests
 {
 	public ServicesTests()

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 17 (free-coins ads: no ad here) and 20 (send run results) through PlayerStatistics.
+// Free-coins ads (no ad here) and the run results sent, through PlayerStatistics.
 public class StatisticsTests : IDisposable
 {
 	public void Dispose()

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using PP = PreviewLabs.PlayerPrefs;
 
-// Jobs 14 (skins: rent, buy, wear) and 15 (in-app purchases and restore) from the menu.
+// Skins (rent, buy, wear) and in-app purchases and restore, from the menu.
 public class StoreTests
 {
 	readonly RunnerScene scene = new RunnerScene();

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using PP = PreviewLabs.PlayerPrefs;
 
-// Jobs 10 (summary after a run) and 11 (missions, story steps and classes, skip task).
+// The summary after a run, and missions, story steps and classes, skip task.
 public class SummaryTests : IDisposable
 {
 	readonly RunnerScene scene = new RunnerScene();
