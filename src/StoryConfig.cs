@@ -364,45 +364,45 @@ public class StoryConfig : MonoBehaviour
 
 		case MissionType.StartWithGun:
 			paramater = (int)Story1.Klasy[klass].Steps[step].Misje[hero].parameter;
-			paramater -= (int)PlayerPrefs.GetInt(GameSave + Story1.HeroNames[hero] + "_StartWithGun",0);
+			paramater -= PlayerPrefs.GetInt(GameSave + Story1.HeroNames[hero] + "_StartWithGun",0);
 			break;
 
 		case MissionType.OverturnOnce:
 			paramater = (int)Story1.Klasy[klass].Steps[step].Misje[hero].parameter;
-			paramater -= (int)PlayerPrefs.GetInt(GameSave + Story1.HeroNames[hero] + "_OverturnInOne",0);
+			paramater -= PlayerPrefs.GetInt(GameSave + Story1.HeroNames[hero] + "_OverturnInOne",0);
 			break;
 		case MissionType.OverturnTotal:
 			paramater = (int)Story1.Klasy[klass].Steps[step].Misje[hero].parameter;
-			paramater -=(int) PlayerPrefs.GetInt(GameSave + Story1.HeroNames[hero] + "_OverturnInTotal",0);
+			paramater -= PlayerPrefs.GetInt(GameSave + Story1.HeroNames[hero] + "_OverturnInTotal",0);
 			break;
 
 		case MissionType.DropOnce:
 			paramater = (int)Story1.Klasy[klass].Steps[step].Misje[hero].parameter;
-			paramater -= (int)PlayerPrefs.GetInt(GameSave + Story1.HeroNames[hero] + "_DropInOne",0);
+			paramater -= PlayerPrefs.GetInt(GameSave + Story1.HeroNames[hero] + "_DropInOne",0);
 			break;
 		case MissionType.DropTotal:
 			paramater = (int)Story1.Klasy[klass].Steps[step].Misje[hero].parameter;
-			paramater -= (int)PlayerPrefs.GetInt(GameSave + Story1.HeroNames[hero] + "_DropInTotal",0);
+			paramater -= PlayerPrefs.GetInt(GameSave + Story1.HeroNames[hero] + "_DropInTotal",0);
 			break;
 
 		case MissionType.TakeTurnOnce:
 			paramater = (int)Story1.Klasy[klass].Steps[step].Misje[hero].parameter;
-			paramater -= (int)PlayerPrefs.GetInt(GameSave + Story1.HeroNames[hero] + "_TurnInOne",0);
+			paramater -= PlayerPrefs.GetInt(GameSave + Story1.HeroNames[hero] + "_TurnInOne",0);
 			break;
 		case MissionType.TakeTurnTotal:
 			paramater = (int)Story1.Klasy[klass].Steps[step].Misje[hero].parameter;
-			paramater -= (int)PlayerPrefs.GetInt(GameSave + Story1.HeroNames[hero] + "_TurnInTotal",0);
+			paramater -= PlayerPrefs.GetInt(GameSave + Story1.HeroNames[hero] + "_TurnInTotal",0);
 			break;
 
 		case MissionType.CollectRationsOnce:
 			paramater = (int)Story1.Klasy[klass].Steps[step].Misje[hero].parameter;
 			// The counter holds pickups, and each pickup is worth RationsInCollectable rations.
 			// For example, 4 pickups at 5 rations each count as 20 toward the target.
-			paramater -= (int)PlayerPrefs.GetInt(GameSave + Story1.HeroNames[hero] + "_CollectRationsInOne",0)*Player.Konfig.RationsInCollectable;
+			paramater -= PlayerPrefs.GetInt(GameSave + Story1.HeroNames[hero] + "_CollectRationsInOne",0)*Player.Konfig.RationsInCollectable;
 			break;
 		case MissionType.CollectRationsTotal:
 			paramater = (int)Story1.Klasy[klass].Steps[step].Misje[hero].parameter;
-			paramater -= (int)PlayerPrefs.GetInt(GameSave + Story1.HeroNames[hero] + "_CollectRationsInTotal",0)*Player.Konfig.RationsInCollectable;
+			paramater -= PlayerPrefs.GetInt(GameSave + Story1.HeroNames[hero] + "_CollectRationsInTotal",0)*Player.Konfig.RationsInCollectable;
 			break;
 
 		case MissionType.BurnKaloriesOnce:
@@ -511,42 +511,42 @@ public class StoryConfig : MonoBehaviour
 
 		case MissionType.OverturnOnceWithGun:
 			paramater = (int)Story1.Klasy[klass].Steps[step].Misje[hero].parameter;
-			paramater -= (int)PlayerPrefs.GetInt(GameSave + Story1.HeroNames[hero] + "_OverturnInOneWithGun",0);
+			paramater -= PlayerPrefs.GetInt(GameSave + Story1.HeroNames[hero] + "_OverturnInOneWithGun",0);
 			break;
 		case MissionType.OverturnTotalWithGun:
 			paramater = (int)Story1.Klasy[klass].Steps[step].Misje[hero].parameter;
-			paramater -= (int)PlayerPrefs.GetInt(GameSave + Story1.HeroNames[hero] + "_OverturnInTotalWithGun",0);
+			paramater -= PlayerPrefs.GetInt(GameSave + Story1.HeroNames[hero] + "_OverturnInTotalWithGun",0);
 			break;
 
 		case MissionType.DropOnceWithGun:
 			paramater = (int)Story1.Klasy[klass].Steps[step].Misje[hero].parameter;
-			paramater -= (int)PlayerPrefs.GetInt(GameSave + Story1.HeroNames[hero] + "_DropInOneWithGun",0);
+			paramater -= PlayerPrefs.GetInt(GameSave + Story1.HeroNames[hero] + "_DropInOneWithGun",0);
 			break;
 		case MissionType.DropTotalWithGun:
 			paramater = (int)Story1.Klasy[klass].Steps[step].Misje[hero].parameter;
-			paramater -= (int)PlayerPrefs.GetInt(GameSave + Story1.HeroNames[hero] + "_DropInTotalWithGun",0);
+			paramater -= PlayerPrefs.GetInt(GameSave + Story1.HeroNames[hero] + "_DropInTotalWithGun",0);
 			break;
 
 		case MissionType.TakeTurnOnceWithGun:
 			paramater = (int)Story1.Klasy[klass].Steps[step].Misje[hero].parameter;
-			paramater -= (int)PlayerPrefs.GetInt(GameSave + Story1.HeroNames[hero] + "_TurnInOneWithGun",0);
+			paramater -= PlayerPrefs.GetInt(GameSave + Story1.HeroNames[hero] + "_TurnInOneWithGun",0);
 			break;
 		case MissionType.TakeTurnTotalWithGun:
 			paramater = (int)Story1.Klasy[klass].Steps[step].Misje[hero].parameter;
-			paramater -= (int)PlayerPrefs.GetInt(GameSave + Story1.HeroNames[hero] + "_TurnInTotalWithGun",0);
+			paramater -= PlayerPrefs.GetInt(GameSave + Story1.HeroNames[hero] + "_TurnInTotalWithGun",0);
 			break;
 
 		case MissionType.RunWithoutObstacles:
 			paramater = (int)Story1.Klasy[klass].Steps[step].Misje[hero].parameter;
 			// Distance since the last obstacle, taken as run distance minus the distance saved at
 			// the last obstacle.
-			paramater -=  PlayerPrefs.GetInt(GameSave + Story1.HeroNames[hero] + "_RunnedDistanceInOne",0)-(int)PlayerPrefs.GetInt(GameSave + Story1.HeroNames[hero] + "_LastObstacleDist",0);
+			paramater -=  PlayerPrefs.GetInt(GameSave + Story1.HeroNames[hero] + "_RunnedDistanceInOne",0)-PlayerPrefs.GetInt(GameSave + Story1.HeroNames[hero] + "_LastObstacleDist",0);
 			break;
 		case MissionType.RunWithoutGuns:
 			paramater = (int)Story1.Klasy[klass].Steps[step].Misje[hero].parameter;
 			// Distance since the last shot, using the live run distance against the distance saved
 			// at the last shot.
-			paramater -=  (int)(Player.RunnedDistance*2)-(int)PlayerPrefs.GetInt(GameSave + Story1.HeroNames[hero] + "_LastShootDist",0);
+			paramater -=  (int)(Player.RunnedDistance*2)-PlayerPrefs.GetInt(GameSave + Story1.HeroNames[hero] + "_LastShootDist",0);
 			break;
 
 		case MissionType.KillHeadshootOnce:
@@ -1139,7 +1139,7 @@ public class StoryConfig : MonoBehaviour
 			
 
 		case MissionType.RunWithoutObstacles:
-			procent = (float)(PlayerPrefs.GetInt(GameSave + Story1.HeroNames[hero] + "_RunnedDistanceInOne",0)-(int)PlayerPrefs.GetInt(GameSave + Story1.HeroNames[hero] + "_LastObstacleDist",0))/(float)paramater;
+			procent = (float)(PlayerPrefs.GetInt(GameSave + Story1.HeroNames[hero] + "_RunnedDistanceInOne",0)-PlayerPrefs.GetInt(GameSave + Story1.HeroNames[hero] + "_LastObstacleDist",0))/(float)paramater;
 			break;
 		case MissionType.RunWithoutGuns:
 			procent = (float)((int)(Player.RunnedDistance*2)-PlayerPrefs.GetInt(GameSave + Story1.HeroNames[hero] + "_LastShootDist",0))/(float)paramater;
@@ -1925,13 +1925,13 @@ public class StoryConfig : MonoBehaviour
 					break;
 					
 				case MissionType.RunWithoutObstacles:
-					if (PlayerPrefs.GetInt(GameSave + Story1.HeroNames[hero] + "_RunnedDistanceInOne",0) - (int)PlayerPrefs.GetInt(GameSave + Story1.HeroNames[hero] + "_LastObstacleDist",0) >= Story1.Klasy[klass].Steps[step].Misje[hero].parameter)
+					if (PlayerPrefs.GetInt(GameSave + Story1.HeroNames[hero] + "_RunnedDistanceInOne",0) - PlayerPrefs.GetInt(GameSave + Story1.HeroNames[hero] + "_LastObstacleDist",0) >= Story1.Klasy[klass].Steps[step].Misje[hero].parameter)
 					{
 						forceAdvance = true;
 					}
 					break;
 				case MissionType.RunWithoutGuns:
-					if ((int)(Player.RunnedDistance*2) - (int)PlayerPrefs.GetInt(GameSave + Story1.HeroNames[hero] + "_LastShootDist",0) >= Story1.Klasy[klass].Steps[step].Misje[hero].parameter)
+					if ((int)(Player.RunnedDistance*2) - PlayerPrefs.GetInt(GameSave + Story1.HeroNames[hero] + "_LastShootDist",0) >= Story1.Klasy[klass].Steps[step].Misje[hero].parameter)
 					{
 						forceAdvance = true;
 					}
