@@ -86,11 +86,7 @@ public class MassPackDownloadObb : MonoBehaviour {
 		yield return new WaitForSeconds(0.5f);   
 		string mainPath = GooglePlayDownloader.GetMainOBBPath (expPath);
 		if (mainPath == null) {
-			if (StartObbDownload ()) {
-				StartCoroutine(LoadNextSceneAfterObb());
-			} else {
-				StartNextScene ();
-			}
+			CheckStartDownload();
 		} else {
 			StartNextScene ();
 		}
