@@ -243,6 +243,8 @@ public class RunTests
 	public void RationsAreLaidInTheFirstCollectableWindow()
 	{
 		player.Konfig.CollectableConfig = new[] { new Config.CollectableConf { ChanceBegin = 100, ChanceEnd = 100, Length = 10000 } };
+		// No turn is laid in the window: it would hold the level until the player swipes through it.
+		player.Konfig.StartTutnsAfter = 100;
 		StartRun();
 		Assert.True(Driver.RunUntil(() => player.Level.LastUsedCollectable, 600));
 		Assert.True(player.Level.LastUsedCollectable.transform.position.z > player.transform.position.z);
