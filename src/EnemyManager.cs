@@ -435,8 +435,8 @@ public class EnemyManager : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// With no shots, the goal is met only by distance. Otherwise the loop adds the stored shot
-	/// positions themselves, not gaps between them.
+	/// With no shots, the goal is met only by distance. Otherwise the loop measures how far back,
+	/// in doubled units, each shot lies from the current distance.
 	/// </summary>
 	public bool DistanceWithLessKills(float NeedDistance, float MaxKills){
 		if(ShootsInDistance.Count == 0){
@@ -449,7 +449,7 @@ public class EnemyManager : MonoBehaviour {
 		float dist = 0;
 		int kills = 0;
 		for(int i = ShootsInDistance.Count-1; i >= 0; --i){
-			dist += ShootsInDistance[i];
+			dist = Player.RunnedDistance*2 - ShootsInDistance[i];
 			kills += KillsInShoot[i];
 			
 			if(kills > MaxKills)

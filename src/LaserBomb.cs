@@ -59,8 +59,7 @@ public class LaserBomb : MonoBehaviour {
 		Bomb.SetActive(true);
 		Dot.color = IdleDot;
 		Source.clip = IdleAudio;
-		// Unlike Start, Restart leaves the idle sound stopped.
-		Source.Stop();
+		Source.Play();
 		Exploded = false;
 			
 		ExplodePart.Stop();

@@ -803,7 +803,7 @@ public class LevelBeh : MonoBehaviour {
 			}
 			if(!this.IsInTurning){
 				// Spawn pojemnika na ogniśnie
-				float localChance = Mathf.Lerp(this.Konfig.FirstRandomTurnChance, 1, (float)this.LastExplosionTerrain/(float)this.Konfig.MaxDistanceBetweenFireextinguisher);
+				float localChance = Mathf.Lerp(this.Konfig.FistRandomFireextinguisher, 1, (float)this.LastExplosionTerrain/(float)this.Konfig.MaxDistanceBetweenFireextinguisher);
 				// At most one boost exists at a time, and only on pieces that define spawn points.
 				if(this.LastUsedPeaces[this.StageActivated].boostSpawnPoints.Length>0 && !this.ActiveExplosion && Random.Range(0.0f, 1.0f) < localChance){
 					this.ActiveExplosion = this.GetOnWallExplision();

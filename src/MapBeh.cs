@@ -424,9 +424,9 @@ public class MapBeh : MonoBehaviour
             }
         }
 
-        // Page 0 and the last page both refuse to step back here. When the move happens, the
-        // pivots are snapped at once instead of eased.
-        if (nearesid < KlassesPages.Length - 1 && nearesid > 0)
+        // Page 0 refuses to step back here. When the move happens, the pivots are snapped at
+        // once instead of eased.
+        if (nearesid > 0)
         {
             PivotLerpPos.x = -KlassesPages[nearesid - 1].x;
             PivotLerpPos.x = Mathf.Clamp(PivotLerpPos.x, -KlassesPages[KlassesPages.Length - 1].x, -KlassesPages[1].x);

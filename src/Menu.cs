@@ -3022,7 +3022,7 @@ public class Menu : MonoBehaviour
         CancelInvoke("CountSeccoundText");
         ReadySeccoundTime = false;
         SeccoundTimer = Konfig.SeccoundChanceWait;
-        SecChFillButt.ChangeFill(SeccoundTimer / Konfig.SeccoundChanceWait);
+        SecChFillButt.ChangeFill(1-(SeccoundTimer / Konfig.SeccoundChanceWait));
     }
 
     /// <summary>

@@ -132,7 +132,7 @@ public class MenuButton : MonoBehaviour
 					HUD.Player.SFXManager.PlayClick(0);
 					break;
 				case ButtonSounds.click2:
-					HUD.Player.SFXManager.PlayMenu(1);
+					HUD.Player.SFXManager.PlayClick(1);
 					break;
 				case ButtonSounds.error:
 					HUD.Player.SFXManager.PlayClick(2);

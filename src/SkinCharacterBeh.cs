@@ -46,13 +46,12 @@ public class SkinCharacterBeh : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// Does nothing beyond the transition check.
-    /// </summary>
     public void InIdle()
     {
         if (Character.IsInTransition(0))
             return;
+
+        Character.SetLayerWeight(1, 1);
 
     }
 

@@ -202,8 +202,8 @@ public class SoundManager : MonoBehaviour {
 	}
 	
 	public void PlayCollect(){
-		// Picks a source that is not already playing, giving up after 10 tries and keeping the
-		// last pick; no source is started here.
+		// Picks a source that is not already playing, giving up after 10 tries and playing the
+		// last pick.
 		if(CollectSFX.Length <= 0){ return; }
 		int rand = Random.Range(0, CollectSFX.Length);
 		int limit = 10;
@@ -211,6 +211,8 @@ public class SoundManager : MonoBehaviour {
 			rand = Random.Range(0, CollectSFX.Length);
 			limit -= 1;
 		}
+		CollectSFX[rand].volume = 1 * SFXVolume;
+		CollectSFX[rand].Play();
 	}
 	
 	public void PlayPlayerShellFall(){

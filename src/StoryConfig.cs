@@ -156,9 +156,7 @@ public class StoryConfig : MonoBehaviour
 
 		if(Data.Event1)
 		{
-			// With KeepRuning this reads the story mission for klass/step/hero rather than the
-			// event mission, so those indices must still be valid during the event.
-			if(KeepRuning){desc = LocText.MissionsDefault[LocText.LangId].DefaultMissionParames[(int)Story1.Klasy[klass].Steps[step].Misje[hero].Kind].KeepRunning;}
+			if(KeepRuning){desc = LocText.MissionsDefault[LocText.LangId].DefaultMissionParames[(int)Events.MissionsEvent1[PlayerPrefs.GetInt("GameEvent1MissionId",0)].Kind].KeepRunning;}
 			else {desc = LocText.MissionsDefault[LocText.LangId].DefaultMissionParames[(int)Events.MissionsEvent1[PlayerPrefs.GetInt("GameEvent1MissionId",0)].Kind].ToGo;}
 
 			int parama=0;

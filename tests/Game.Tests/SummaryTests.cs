@@ -165,6 +165,25 @@ public class SummaryTests : IDisposable
 		Assert.Equal(1f, story.GetMissionProcent(0, 0, 0));
 	}
 
+	// During the event the second-chance screen's hint is the event mission's, also for a hero with every step done.
+	[Fact]
+	public void SecondChanceHintDuringTheEventTellsTheEventMission()
+	{
+		story.Events.MissionsEvent1 = new[] { new GameEventConfig.MisjaEvent1 { Kind = StoryConfig.MissionType.EventBandage } };
+		story.Events.Event1Parameters = new[] { 5, 8 };
+		StoryConfig.MissionTypeConfig[] kinds = Enumerable.Range(0, 100).Select(i => new StoryConfig.MissionTypeConfig { KeepRunning = "story" }).ToArray();
+		kinds[(int)StoryConfig.MissionType.EventBandage].KeepRunning = "# bandages";
+		story.LocText.MissionsDefault[story.LocText.LangId].DefaultMissionParames = kinds;
+		menu.LocText.Ingame[menu.LocText.LangId].Texts[12] = "Keep running: #";
+		story.Data.Event1 = true;
+		PP.SetInt("Event1__Bandages", 2);
+		Hero("Logan", 0, 2);
+
+		SecoundChanceMenu screen = scene.Get<SecoundChanceMenu>();
+		screen.gameObject.SetActive(true);
+		Assert.Equal("Keep running: 3 bandages", screen.KeepRuningDesc.String);
+	}
+
 	[Fact]
 	public void TotalMissionAddsUpOverRuns()
 	{
