@@ -1,8 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// Boot screen. It sets the quality level and resolution for the device, then either plays the
-/// intro movie (first launch) or skips it, and loads the "preload" scene.
+/// Boot screen. It sets the quality level and resolution for the device, runs the patcher where
+/// the platform has it on, then either plays the intro movie (first launch) or skips it, and loads
+/// the "preload" scene.
 /// </summary>
 public class Logo : MonoBehaviour {
 	public GameObject NextRun, Progress, Failed;
@@ -14,10 +15,13 @@ public class Logo : MonoBehaviour {
 		// Turn encryption on before any key is read, because every call below reads or writes
 		// PlayerPrefs.
 		PreviewLabs.PlayerPrefs.EnableEncryption(true);
-		// Quality must be chosen before PlayMovie, because the scene load starts 0.1 s after
-		// PlayMovie runs.
+		// Quality must be chosen before the patcher and PlayMovie, because the scene load starts
+		// 0.1 s after PlayMovie runs; the patcher calls PlayMovie once it succeeds.
 		ChangeQualityIenum();
-		PlayMovie();
+		if(MassPack.IsPatcherEnabled())
+			MassPack.PatcherRun(0, PlayMovie, PatcherError, EventMassPackPatcherRunProgress);
+		else
+			PlayMovie();
 	}
 
 	/// <summary>

@@ -17,6 +17,7 @@ static class Program
 		logo.Failed = Child(boot, "Failed");
 		logo.DownloadProgress = Child(boot, "DownloadProgress").AddComponent<TextMesh>();
 		Driver.RunUntil(() => Driver.ScenesAsked.Contains("preload"), 300);
+		Console.WriteLine("patcher progress: " + logo.DownloadProgress.text);
 		UnityEngine.Object.Destroy(boot);
 
 		GameObject scene = new GameObject("Preload");

@@ -4,8 +4,13 @@ using UnityEngine;
 using Xunit;
 
 // Boot (Logo) and preload (Preload), from Start through the driver to the scene asked for.
-public class BootTests
+public class BootTests : IDisposable
 {
+	public void Dispose()
+	{
+		GameServer.Stop();
+	}
+
 	static GameObject Child(GameObject parent, string name)
 	{
 		GameObject child = new GameObject(name);
@@ -13,12 +18,14 @@ public class BootTests
 		return child;
 	}
 
+	// A new start, with the server up for the patcher that the boot runs first.
 	static void Fresh()
 	{
 		Driver.Reset();
 		Application.persistentDataPath = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "boot-" + Guid.NewGuid())).FullName;
 		MassMoviePlayer.StopMovie();
 		MassMoviePlayer.HideMovieImage();
+		GameServer.Start();
 	}
 
 	// The boot scene: Logo on a camera, with the objects its fields name.
@@ -50,10 +57,12 @@ public class BootTests
 	}
 
 	[Fact]
-	public void FirstStartPlaysIntroMovieThenAsksPreloadAfterATenthOfASecond()
+	public void FirstStartRunsThePatcherPlaysIntroMovieThenAsksPreloadAfterATenthOfASecond()
 	{
 		Fresh();
 		Logo logo = BootScene();
+		Assert.True(Driver.RunUntil(() => logo.DownloadProgress.text == "100%", 10));
+		Assert.False(logo.Progress.activeSelf);
 		Driver.Run(2);
 		Assert.Empty(Driver.ScenesAsked);
 		Driver.Run(2);
@@ -79,6 +88,24 @@ public class BootTests
 		Assert.Equal(MassMoviePlayer.MovieState.STOPPED, MassMoviePlayer.GetMovieState());
 		Assert.False(PlayMovieCorridor.GetMovieImageState());
 		Assert.Equal(2, PreviewLabs.PlayerPrefs.GetInt("SavedQuality", 0));
+	}
+
+	// With the server down the patcher fails and the boot stops on Failed; Try again, with the server up, goes on.
+	[Fact]
+	public void PatcherFailureShowsFailedAndTryAgainGoesOnToPreload()
+	{
+		Fresh();
+		GameServer.Stop();
+		Logo logo = BootScene();
+		Assert.True(Driver.RunUntil(() => logo.Failed.activeSelf, 10));
+		Driver.Run(10);
+		Assert.Empty(Driver.ScenesAsked);
+		Assert.False(logo.Progress.activeSelf);
+
+		GameServer.Start();
+		logo.TryAgain();
+		Assert.True(Driver.RunUntil(() => Driver.ScenesAsked.Contains("preload"), 10));
+		Assert.False(logo.Failed.activeSelf);
 	}
 
 	[Fact]

@@ -210,8 +210,11 @@ public class PlayerDataTests
 	{
 		data.FinishedTutorial();
 
+		// The boot runs the patcher first, from the server.
+		GameServer.Start();
 		BootTests.BootScene();
 		Assert.True(Driver.RunUntil(() => Driver.ScenesAsked.Contains("preload"), 10));
+		GameServer.Stop();
 		Assert.Equal(1, PP.GetInt("IngoreMovie", -1));
 	}
 }

@@ -143,15 +143,4 @@ public class ServerTests : IDisposable
 		Assert.False(logo.Failed.activeSelf);
 		Assert.Contains("patcher_files", PlayerPrefs.GetString("mass_pack_patcher_data"));
 	}
-
-	[Fact]
-	public void PatcherFailsWhenServerIsDownAndNothingIsCached()
-	{
-		GameServer.Stop();
-		Logo logo = NewLogo();
-		logo.TryAgain();
-		Assert.True(Driver.RunUntil(() => logo.Failed.activeSelf, 10));
-
-		Assert.False(logo.Progress.activeSelf);
-	}
 }
