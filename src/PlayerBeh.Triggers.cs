@@ -304,9 +304,10 @@ public partial class PlayerBeh : MonoBehaviour
 
                     case "DoorExit":
                         RemoveTutorial();
-                        // Leaving the door area turns obstacles back on. This undoes
-                        // IgnoreObstacles, which was set when the door was closed.
+                        // Leaving the door area turns obstacles and input back on. This undoes
+                        // IgnoreObstacles and CutsceneAfter, which were set when the door was closed.
                         Level.IgnoreObstacles = false;
+                        CutsceneAfter = false;
                         SpawningBoss = false;
                         // Which room counter is raised depends on whether the baseball team was
                         // spawned. Otherwise the room counts as the lunch room.
@@ -527,6 +528,7 @@ public partial class PlayerBeh : MonoBehaviour
                 if (TutorialCollect)
                 {
                     RemoveTutorial();
+                    TutorialCollect = false;
                 }
 
                 if (Konfig.HintFirstClasses)

@@ -519,6 +519,7 @@ public partial class PlayerBeh : MonoBehaviour {
 								
 								CanTurnLeft = false;
 								CanTurnRight = false;
+								TurnAnimStarted = false;
 								TurnDifferenceLerp = -1;
 								Level.WillBeTurn = false;
 								GunHold = 0;

@@ -275,6 +275,52 @@ public class RunTests
 		Assert.False(trap.enabled);
 	}
 
+	// A corner taken with a swipe ends with the turn's flags cleared: the next tap fires the shotgun.
+	[Fact]
+	public void CornerTakenWithASwipeLetsTheNextShotFire()
+	{
+		player.Konfig.StartTutnsAfter = 100;
+		StartRun();
+		Driver.Run(120);
+		// The end of a piece ahead turns left, and the turn's trigger hands the corner to the player.
+		Transform corner = null;
+		foreach (Transform w in player.WayPoints)
+			if (w && w.position.z > player.CameraPivot.position.z + 1 && (!corner || w.position.z < corner.position.z)) corner = w;
+		corner.rotation = Quaternion.Euler(0, -90, 0);
+		GameObject trigger = Child("turn");
+		trigger.tag = "TurnLeftTrigger";
+		player.SendMessage("OnTriggerEnter", trigger.AddComponent<BoxCollider>());
+		player.HUD.SwipeRight();
+		Assert.True(Driver.RunUntil(() => player.turning, 200));
+		Assert.True(Driver.RunUntil(() => !player.turning && !player.Camturning, 300));
+
+		player.HaveShootGun = true;
+		player.HUD.InputFinishEvent();
+		Assert.True(player.ShootGun.isActive());
+		Assert.False(player.HUD.BuforGun);
+	}
+
+	// The door's cutscene takes the controls; its exit hands them back: an obstacle after it is swiped past.
+	[Fact]
+	public void DoorExitGivesTheSwipesBackForTheNextObstacle()
+	{
+		StartRun();
+		Driver.Run(30);
+		GameObject door = Child("door");
+		door.tag = "DoorLocation";
+		Fill(door.AddComponent<DoorsLocationBeh>(), 1);
+		player.SendMessage("OnTriggerEnter", door.AddComponent<BoxCollider>());
+		Assert.True(player.Cutscene);
+		Assert.True(Driver.RunUntil(() => !player.Cutscene, 600));
+		GameObject exit = Child("door exit");
+		exit.tag = "DoorExit";
+		player.SendMessage("OnTriggerEnter", exit.AddComponent<BoxCollider>());
+
+		ObstacleCtrl o = player.CurrentObstacle = LeftObstacle();
+		player.HUD.SwipeLeft();
+		Assert.True(o.Used);
+	}
+
 	[Fact]
 	public void ShotEnemyLosesHitPointsThenDiesAndIsReplaced()
 	{
