@@ -27,7 +27,7 @@ public class Preload : MonoBehaviour {
 	
 	public TextMesh DownloadingProcent;
 
-	private void Start(){
+	private IEnumerator Start(){
 		
 		Debug.Log("game start: " + PreviewLabs.PlayerPrefs.GetInt("GameStart",0));
 
@@ -46,9 +46,8 @@ public class Preload : MonoBehaviour {
 
 		PreviewLabs.PlayerPrefs.SetInt("NewArmorySesion", 1);
 		
-		// The config download and the scene load run side by side; the load does not wait for the
-		// download to finish.
-		StartCoroutine(DownloadConfig.Download());
+		// The scene load waits for the config download, as the scene switch would end it.
+		yield return StartCoroutine(DownloadConfig.Download());
 		StartCoroutine(LoadLevel("runner"));
 	}
 
