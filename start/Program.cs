@@ -30,8 +30,6 @@ static class Program
 		preload.DownloadingIcon = Child(scene, "DownloadingIcon");
 		preload.DownloadingProcent = Child(scene, "DownloadingProcent").AddComponent<TextMesh>();
 		Driver.RunUntil(() => Driver.ScenesAsked.Contains("runner"), 300);
-		// The downloads started in preload are answered.
-		Driver.RunUntil(() => GameServer.Requests.Exists(r => r.Path.EndsWith(".yaml")), 300);
 		Driver.Run(5);
 
 		foreach (GameServer.Request request in GameServer.Requests)
